@@ -1,0 +1,11 @@
+namespace ReactiveUI.Extension
+{
+    public static class ReactiveCommandExtension
+    {
+        /// <summary>
+        /// Goes through ICommand so a parameter can be passed. A null command does nothing.
+        /// </summary>
+        public static void Execute(this ReactiveCommand сommand, object parametr)
+            => ((System.Windows.Input.ICommand)сommand)?.Execute(parametr);
+    }
+}
