@@ -72,6 +72,16 @@ namespace Model
         /// Машина на месте куда попадёт пассажир!
         /// </summary>
         [EnumMember]
-        DriverFilmed
+        DriverFilmed,
+        /// <summary>
+        /// Заказ просрочен: диспетчер ищет для него водителя
+        /// </summary>
+        [EnumMember]
+        ExpiredOrder,
+        /// <summary>
+        /// Ошибка движения
+        /// </summary>
+        [EnumMember]
+        MotionError
     }
 }

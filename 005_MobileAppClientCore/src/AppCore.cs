@@ -56,7 +56,7 @@ namespace MobileApp.Client.Core
             // through it on the next line; TryGet leaves it null if the platform bound no
             // IUiThread.
             UiThread.Instance = _kernel.TryGet<IUiThread>();
-            Model.Abstract.NotifyPropertyChanged.RunOnUiThread(UiThread.Run);
+            global::Model.Abstract.NotifyPropertyChanged.RunOnUiThread(UiThread.Run);
 
             //Message bus
             _kernel.Bind<IMessageBus>().ToMethod(_ => MessageBus.Current).InSingletonScope();

@@ -83,63 +83,63 @@ namespace MobileApp.Client.Model
         [IgnoreDataMember]
         public MapPointType PointType =>
             Street != null ? MapPointType.Street :
-            (Object != null ? MapPointType.Building :
-            (Building != null ? MapPointType.Intersection :
-            (!string.IsNullOrEmpty(UserAddress) ? MapPointType.Custom :
-            MapPointType.Unknown)));
+            (Object != null ? MapPointType.Object :
+            (Building != null ? MapPointType.Building :
+            (!string.IsNullOrEmpty(UserAddress) ? MapPointType.UserAddress :
+            MapPointType.None)));
 
         /// <summary>
         /// True only when all three references are null and UserAddress is null or empty.
         /// </summary>
         [IgnoreDataMember]
-        public bool IsEmpty => PointType == MapPointType.Unknown;
+        public bool IsEmpty => PointType == MapPointType.None;
 
         /// <summary>
         /// Text follows PointType, so with several sources set only the highest ranked one is
-        /// shown. Unknown yields an empty string, never null.
+        /// shown. None yields an empty string, never null.
         /// </summary>
         public virtual string GetAddress()
         {
             switch (PointType)
             {
-                case MapPointType.Building:
+                case MapPointType.Object:
                     return Object.Name;
 
-                case MapPointType.Intersection:
+                case MapPointType.Building:
                     // Example: street "Lenina" and building "5" give "Lenina, 5".
                     return $"{Building.StreetName}, {Building.Name}";
 
                 case MapPointType.Street:
                     return Street.Name;
 
-                case MapPointType.Custom:
+                case MapPointType.UserAddress:
                     return UserAddress;
 
-                case MapPointType.Unknown:
+                case MapPointType.None:
                 default:
                     return string.Empty;
             }
         }
 
         /// <summary>
-        /// Custom and Unknown have no coordinates and return a default WorldPoint, so callers
+        /// UserAddress and None have no coordinates and return a default WorldPoint, so callers
         /// cannot tell them from a real point by position alone.
         /// </summary>
         public WorldPoint GetPoint()
         {
             switch (PointType)
             {
-                case MapPointType.Building:
+                case MapPointType.Object:
                     return Object.Point;
 
-                case MapPointType.Intersection:
+                case MapPointType.Building:
                     return Building.Point;
 
                 case MapPointType.Street:
                     return Street.Point;
 
-                case MapPointType.Unknown:
-                case MapPointType.Custom:
+                case MapPointType.None:
+                case MapPointType.UserAddress:
                 default:
                     return new WorldPoint();
             }

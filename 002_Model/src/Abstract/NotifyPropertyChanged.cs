@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
 namespace Model.Abstract
@@ -33,6 +34,11 @@ namespace Model.Abstract
                 return;
             }
             _inUiThread(() => RaisePropertyChanged(propertyName));
+        }
+
+        protected void OnPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            this.OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
         }
 
         protected bool SetValue<T>(ref T field, T value, [CallerMemberName]string propertyName = null)

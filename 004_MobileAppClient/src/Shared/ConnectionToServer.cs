@@ -89,7 +89,7 @@ namespace MobileApp.Client.Shared
 
             void ConnectionStateChanged(IConnectionState server, ConnectionState state)
             {
-                if(state == ConnectionState.OK)
+                if(state == ConnectionState.Connected)
                 {
                     this.ConnectionStateChanged -= ConnectionStateChanged;
                     taskCompletionSource.TrySetResult(true);
@@ -108,7 +108,7 @@ namespace MobileApp.Client.Shared
             if(_webSocket != null)
             {
                 Disconnect();
-                ChangeConnectionState(ConnectionState.WaitConnection);
+                ChangeConnectionState(ConnectionState.Disconnected);
             }
             try
             {
@@ -133,7 +133,7 @@ namespace MobileApp.Client.Shared
             }
             catch(Exception e)
             {
-                ChangeConnectionState(ConnectionState.WaitConnection);
+                ChangeConnectionState(ConnectionState.Disconnected);
             }
         }
 
@@ -146,12 +146,12 @@ namespace MobileApp.Client.Shared
             _connectionState = connectionState;
             ConnectionStateChanged?.Invoke(this, _connectionState);
 
-            if(_connectionState == ConnectionState.WaitConnection)
+            if(_connectionState == ConnectionState.Disconnected)
             {
                 _tryReconnect = true;
                 _tryReconnectTimer.Start();
             }
-            else if(_tryReconnect && _connectionState == ConnectionState.OK)
+            else if(_tryReconnect && _connectionState == ConnectionState.Connected)
             {
                 Recconect?.Invoke(this, connectionState);
                 _tryReconnect = false;
@@ -170,7 +170,7 @@ namespace MobileApp.Client.Shared
 
         private Task<bool> SendAsyncInternal<T>(T obj, bool sendAsync = true)
         {
-            if(_connectionState < ConnectionState.OK)
+            if(_connectionState < ConnectionState.Connected)
             {
                 return Task.FromResult(false);
             }
@@ -208,17 +208,17 @@ namespace MobileApp.Client.Shared
 
         private void OnError(object sender, WebSocketSharp.ErrorEventArgs e)
         {
-            ChangeConnectionState(ConnectionState.WaitConnection);
+            ChangeConnectionState(ConnectionState.Disconnected);
         }
 
         private void OnClose(object sender, WebSocketSharp.CloseEventArgs e)
         {
-            ChangeConnectionState(ConnectionState.WaitConnection);
+            ChangeConnectionState(ConnectionState.Disconnected);
         }
 
         private void OnOpen(object sender, EventArgs e)
         {
-            ChangeConnectionState(ConnectionState.OK);
+            ChangeConnectionState(ConnectionState.Connected);
         }
 
         public void CheckConnection()

@@ -81,7 +81,7 @@ namespace MobileApp.Client.Shared
             if(_webSocketClient != null)
             {
                 Disconnect();
-                ChangeConnectionState(ConnectionState.WaitConnection);
+                ChangeConnectionState(ConnectionState.Disconnected);
             }
             try
             {
@@ -96,7 +96,7 @@ namespace MobileApp.Client.Shared
             }
             catch(Exception e)
             {
-                ChangeConnectionState(ConnectionState.WaitConnection);
+                ChangeConnectionState(ConnectionState.Disconnected);
             }
         }
 
@@ -108,14 +108,14 @@ namespace MobileApp.Client.Shared
                     ChangeConnectionState(ConnectionState.Connecting);
                     break;
                 case System.Net.WebSockets.WebSocketState.Open:
-                    ChangeConnectionState(ConnectionState.OK);
+                    ChangeConnectionState(ConnectionState.Connected);
                     break;
                 case System.Net.WebSockets.WebSocketState.CloseSent:
                 case System.Net.WebSockets.WebSocketState.CloseReceived:
                 case System.Net.WebSockets.WebSocketState.Closed:
                 case System.Net.WebSockets.WebSocketState.Aborted:
                 case System.Net.WebSockets.WebSocketState.None:
-                    ChangeConnectionState(ConnectionState.WaitConnection);
+                    ChangeConnectionState(ConnectionState.Disconnected);
                     break;
             }
         }
@@ -129,12 +129,12 @@ namespace MobileApp.Client.Shared
             _connectionState = connectionState;
             ConnectionStateChanged?.Invoke(this, _connectionState);
 
-            if(_connectionState == ConnectionState.WaitConnection)
+            if(_connectionState == ConnectionState.Disconnected)
             {
                 _tryReconnect = true;
                 _tryReconnectTimer.Start();
             }
-            else if(_tryReconnect && _connectionState == ConnectionState.OK)
+            else if(_tryReconnect && _connectionState == ConnectionState.Connected)
             {
                 Recconect?.Invoke(this, connectionState);
                 _tryReconnect = false;
@@ -147,7 +147,7 @@ namespace MobileApp.Client.Shared
 
         public async Task<bool> SendAsync<T>(T obj)
         {
-            if(_connectionState < ConnectionState.OK)
+            if(_connectionState < ConnectionState.Connected)
             {
                 return false;
             }

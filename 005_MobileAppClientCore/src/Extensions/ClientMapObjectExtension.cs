@@ -56,7 +56,7 @@ namespace MobileApp.Client.Core.Extensions
             {
                 Id = 0,
                 Name = string.Empty,
-                PointType = MapPointType.Unknown
+                PointType = MapPointType.None
             };
         }
     }

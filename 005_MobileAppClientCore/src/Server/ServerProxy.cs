@@ -74,7 +74,7 @@ namespace MobileApp.Client.Core.Server
                     handle<ClientLoginResponse>(message, action);
                     break;
 
-                case ClientOperation.AddressByLocation:
+                case ClientOperation.GetAddressByLocation:
                     handle<ClientAddressByLocationResponse>(message, action);
                     break;
 
@@ -90,11 +90,11 @@ namespace MobileApp.Client.Core.Server
                     handle<ClientBuildingsForStreetResponse>(message, action);
                     break;
 
-                case ClientOperation.GetSettingsRequest:
+                case ClientOperation.GetSettings:
                     handle<ClientSettingsResponse>(message, action);
                     break;
 
-                case ClientOperation.PreOrderCost:
+                case ClientOperation.GetPreOrderCost:
                     handle<ClientPreOrderCostResponse>(message, action);
                     break;
 
@@ -112,13 +112,13 @@ namespace MobileApp.Client.Core.Server
                     handle<ClientCancelOrderResponse>(message, action, FromServer.OrderCancel);
                     break;
 
-                case ClientOperation.OrderClosedByServer:
+                case ClientOperation.OrderClosed:
                     // These operations are pushed by the server with no request, so they always go
                     // to the event stream.
                     handle<ClientOrderClosedResponse>(message, null, FromServer.OrderClosed);
                     break;
 
-                case ClientOperation.OnOrderStatusChanged:
+                case ClientOperation.OrderStatusChanged:
                     handle<ClientOrderStatusChangedResponse>(message, null, FromServer.OrderStatusChanged);
                     break;
 
@@ -138,7 +138,7 @@ namespace MobileApp.Client.Core.Server
                     handle<ClientDriverSetLateTimeResponse>(message, null, FromServer.DriverSetLateTime);
                     break;
 
-                case ClientOperation.Informed:
+                case ClientOperation.ClientInformed:
                     handle<ClientInformedResponse>(message, action);
                     break;
 
@@ -320,7 +320,7 @@ namespace MobileApp.Client.Core.Server
             if (driverId == null)
                 return
                     Task.FromResult(new ResultWithError<ClientGetDriverPositionResponse>(
-                        new ClientGetDriverPositionResponse(), ClientResponseError.None));
+                        new ClientGetDriverPositionResponse(), ClientResponseError.Ok));
 
             return waitResponse(new ClientGetDriverPositionRequest {DriverId = driverId.Value});
         }
@@ -332,13 +332,13 @@ namespace MobileApp.Client.Core.Server
 
         public Task<ResultWithError<ClientGetOrdersResponse>> GetMyCurrentOrders()
         {
-            return waitResponse(new ClientGetOrdersRequest {OrderType = ClientGetOrderType.CurrentClientOrders});
+            return waitResponse(new ClientGetOrdersRequest {OrderType = ClientGetOrderType.Active});
         }
 
         public Task<ResultWithError<ClientGetOrdersResponse>> GetExecutedOrders(DateTime? endDateTime)
         {
             return
-                waitResponse(new ClientGetOrdersRequest {OrderType = ClientGetOrderType.SarchClientOrders, EndDateTime = endDateTime});
+                waitResponse(new ClientGetOrdersRequest {OrderType = ClientGetOrderType.Executed, EndDateTime = endDateTime});
         }
 
         public Task<ResultWithError<ClientGetOrderRoutePointsResponse>> GetOrderRoutePoints(int orderId)
@@ -353,7 +353,7 @@ namespace MobileApp.Client.Core.Server
             if (fromPoint == null || toPoint == null)
                 return Task.FromResult(new ResultWithError<ClientGetRoutePointsResponse>(
                     new ClientGetRoutePointsResponse {RoutePoints = new System.Collections.Generic.List<WorldPoint>()},
-                    ClientResponseError.None));
+                    ClientResponseError.Ok));
 
             return waitResponse(new ClientGetRoutePointsRequest {From = fromPoint, To = toPoint});
         }

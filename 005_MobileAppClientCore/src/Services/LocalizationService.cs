@@ -76,11 +76,11 @@ namespace MobileApp.Client.Core.Services
             {
                 case OrderStatusEnum.NewOrder:
                 case OrderStatusEnum.OrderRejected:
-                case OrderStatusEnum.Preliminary:
+                case OrderStatusEnum.NeedConfirm:
                 case OrderStatusEnum.ExpiredOrder:
                     return LocalizationStrings.SearchForCar;
 
-                case OrderStatusEnum.TakeOrder:
+                case OrderStatusEnum.TakeОrder:
                     return LocalizationStrings.OrderStatusTakeОrder;
 
                 case OrderStatusEnum.WentToCustomer:
@@ -114,10 +114,10 @@ namespace MobileApp.Client.Core.Services
                 case OrderStatusEnum.NewOrder:
                     return LocalizationStrings.OrderStatusNewOrder;
 
-                case OrderStatusEnum.TakeOrder:
+                case OrderStatusEnum.TakeОrder:
                     return LocalizationStrings.OrderStatusTakeОrder;
 
-                case OrderStatusEnum.Preliminary:
+                case OrderStatusEnum.NeedConfirm:
                     return LocalizationStrings.OrderStatusNeedConfirm;
 
                 case OrderStatusEnum.WentToCustomer:
@@ -147,29 +147,29 @@ namespace MobileApp.Client.Core.Services
         }
 
         /// <summary>
-        /// EndOrder and Died have no reason text and return an empty string.
+        /// EndOrder and None have no reason text and return an empty string.
         /// </summary>
         public string Localize(OrderDeleteTypeEnum deleteType)
         {
             switch (deleteType)
             {
-                case OrderDeleteTypeEnum.Empty:
+                case OrderDeleteTypeEnum.NoCar:
                     return LocalizationStrings.OrderDeleteTypeNoCar;
 
-                case OrderDeleteTypeEnum.ClientRefused:
+                case OrderDeleteTypeEnum.RefuseClient:
                     return LocalizationStrings.OrderDeleteTypeRefuseClient;
 
-                case OrderDeleteTypeEnum.DriverRefused:
+                case OrderDeleteTypeEnum.RefusedDriver:
                     return LocalizationStrings.OrderDeleteTypeRefusedDriver;
 
-                case OrderDeleteTypeEnum.Mistake:
+                case OrderDeleteTypeEnum.Miscount:
                     return LocalizationStrings.OrderDeleteTypeMiscount;
 
-                case OrderDeleteTypeEnum.False:
+                case OrderDeleteTypeEnum.FalseOrder:
                     return LocalizationStrings.OrderDeleteTypeFalseOrder;
 
                 case OrderDeleteTypeEnum.EndOrder:
-                case OrderDeleteTypeEnum.Died:
+                case OrderDeleteTypeEnum.None:
                 default:
                     return String.Empty;
             }

@@ -104,7 +104,7 @@ namespace MobileApp.Client.Core.StateProvider
                 {
                     // Only a status change with delete type Died updates the order; every other
                     // delete type in this event is dropped.
-                    if (response.DeleteType == OrderDeleteTypeEnum.Died)
+                    if (response.DeleteType == OrderDeleteTypeEnum.None)
                     {
                         UpdateOrder(response.OrderId, order => order.StatusId = response.OrderStatus);
                     }
@@ -222,7 +222,7 @@ namespace MobileApp.Client.Core.StateProvider
 
         /// <summary>
         /// With no SMS code, this starts a login by phone number; with a code, it confirms the
-        /// login. Returns true only for LoginStatus.Ok.
+        /// login. Returns true only for LoginStatus.Success.
         /// </summary>
         private async Task<bool> LoginInternal(string phoneNumber, string smsCode)
         {
@@ -259,7 +259,7 @@ namespace MobileApp.Client.Core.StateProvider
 
             switch (status)
             {
-                case LoginStatus.Ok:
+                case LoginStatus.Success:
                     // Settings, user data and orders must be loaded before navigating, because the
                     // branch below depends on whether MyCurrentOrders is empty.
                     await _storage.PhoneNumber.Set(phoneNumber);
@@ -275,11 +275,11 @@ namespace MobileApp.Client.Core.StateProvider
                     }
                     return true;
 
-                case LoginStatus.WaitSmsActivation:
+                case LoginStatus.NeedSmsActivation:
                     _navigationService.ToLoginWithSmsActivation.Send();
                     break;
 
-                case LoginStatus.ClientIsBanned:
+                case LoginStatus.Banned:
                     // Yields before showing the message, so the message is not shown synchronously
                     // inside the awaiting caller.
                     await Task.Yield();

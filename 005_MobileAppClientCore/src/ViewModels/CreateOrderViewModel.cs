@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -62,11 +63,11 @@ namespace MobileApp.Client.Core.ViewModels
         private readonly IWorkflowStateProvider _workflowState;
         private readonly IMessageNotificationService _messageNotification;
 
-        public ReactiveCommand SetAddressCommand { get; }
+        public ICommand SetAddressCommand { get; }
 
-        public ReactiveCommand RemoveAddressCommand { get; }
+        public ICommand RemoveAddressCommand { get; }
 
-        public ReactiveCommand CreateOrderCommand { get; }
+        public ICommand CreateOrderCommand { get; }
 
         public CreateOrderViewModel(
             IServerProxy serverProxy, 

@@ -119,7 +119,7 @@ namespace MobileApp.Client.Core.ViewModels
         /// </summary>
         private void OrderPointsChanged(List<PointWithAddress> orderOrderPoints)
         {
-            if (Order.StatusId != OrderStatusEnum.InWay) return;
+            if (Order.StatusId != OrderStatusEnum.DrivenCustomer) return;
             using (AddressPoints.SuppressChangeNotifications())
             {
                 AddressPoints.Clear();
@@ -157,15 +157,15 @@ namespace MobileApp.Client.Core.ViewModels
         private async void OrderStatusChanged(OrderStatusEnum status)
         {
             // Any of these four statuses means no driver is assigned yet.
-            IsSearchingForCar = status == OrderStatusEnum.Forming || status == OrderStatusEnum.Confirmed || status == OrderStatusEnum.NoCarsAvail || status == OrderStatusEnum.DispatcherSearchDriver;
+            IsSearchingForCar = status == OrderStatusEnum.NewOrder || status == OrderStatusEnum.NeedConfirm || status == OrderStatusEnum.OrderRejected || status == OrderStatusEnum.ExpiredOrder;
 
-            if (status == OrderStatusEnum.InWay)
+            if (status == OrderStatusEnum.DrivenCustomer)
             {
                 OrderPointsChanged(Order.OrderPoints);
             }
 
 
-            if (status == OrderStatusEnum.DriverWaiting)
+            if (status == OrderStatusEnum.WaitingCustomer)
             {
                 // Reuses an existing token source so a repeated DriverWaiting status shares the
                 // pending prompt's token.
@@ -186,7 +186,7 @@ namespace MobileApp.Client.Core.ViewModels
 
             // Relies on enum ordering: any status after DriverWaiting dismisses an open waiting
             // prompt.
-            if (status > OrderStatusEnum.DriverWaiting)
+            if (status > OrderStatusEnum.WaitingCustomer)
             {
                 _cancellation?.Cancel();
                 _cancellation = null;
@@ -202,10 +202,10 @@ namespace MobileApp.Client.Core.ViewModels
         {
             try
             {
-                if ((Order.StatusId != OrderStatusEnum.Accepted &&
-                     Order.StatusId != OrderStatusEnum.Going &&
-                     Order.StatusId != OrderStatusEnum.DriverWaiting &&
-                     Order.StatusId != OrderStatusEnum.InWay) ||
+                if ((Order.StatusId != OrderStatusEnum.TakeОrder &&
+                     Order.StatusId != OrderStatusEnum.WentToCustomer &&
+                     Order.StatusId != OrderStatusEnum.WaitingCustomer &&
+                     Order.StatusId != OrderStatusEnum.DrivenCustomer) ||
                     Order.DriverInfo?.DriverId == null)
                 {
                     return;

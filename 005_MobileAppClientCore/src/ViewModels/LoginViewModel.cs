@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.Reactive.Linq;
 using System.Text.RegularExpressions;
@@ -33,7 +34,7 @@ namespace MobileApp.Client.Core.ViewModels
             private set => this.RaiseAndSetIfChanged(ref _isPhoneNumberValid, value);
         }
 
-        public ReactiveCommand LoginCommand { get; }
+        public ICommand LoginCommand { get; }
 
         public string SmsCode
         {
@@ -41,7 +42,7 @@ namespace MobileApp.Client.Core.ViewModels
             set => this.RaiseAndSetIfChanged(ref _smsCode, value);
         }
 
-        public ReactiveCommand LoginWithSmsCodeCommand { get; set; }
+        public ICommand LoginWithSmsCodeCommand { get; set; }
 
         public LoginViewModel(IWorkflowStateProvider workflowStateProvider, IStorage storage)
         {

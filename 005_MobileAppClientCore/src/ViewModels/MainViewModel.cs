@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.Reactive;
 using MobileApp.Client.Core.Services;
@@ -43,7 +44,7 @@ namespace MobileApp.Client.Core.ViewModels
             private set => this.RaiseAndSetIfChanged(ref _dispatcherPhoneNumbers, value);
         }
 
-        public ReactiveCommand CallToDispatcherCommand { get; }
+        public ICommand CallToDispatcherCommand { get; }
 
         public MainViewModel(IWorkflowStateProvider workflowStateProvider, ICallService callService)
         {

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System.Reactive;
 using System.Threading.Tasks;
 using MobileApp.Client.Core.StateProvider;
@@ -18,7 +19,7 @@ namespace MobileApp.Client.Core.ViewModels
         public ReactiveList<ClientOrderModel> Orders { get; }
 
 
-        public ReactiveCommand ToExecuteOrderCommand { get; }
+        public ICommand ToExecuteOrderCommand { get; }
 
         public OrdersActiveViewModel(IWorkflowStateProvider workflowStateProvider)
         {

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -15,7 +16,7 @@ namespace MobileApp.Client.Core.ViewModels
     {
         private readonly IServerProxy _serverProxy;
 
-        public ReactiveCommand LoadMoreCommand { get; }
+        public ICommand LoadMoreCommand { get; }
 
         public ReactiveList<ClientOrderModel> Orders { get; } = new ReactiveList<ClientOrderModel>();
 

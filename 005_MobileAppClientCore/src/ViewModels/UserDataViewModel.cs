@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using System;
 using System.Reactive;
 using System.Reactive.Linq;
@@ -28,7 +29,7 @@ namespace MobileApp.Client.Core.ViewModels
 			set { this.RaiseAndSetIfChanged(ref _name, value); }
 		}
 
-		public ReactiveCommand EditPhoneNumberCommand { get; }
+		public ICommand EditPhoneNumberCommand { get; }
 		public ReactiveCommand<Unit, Unit> SaveCommand { get; }
 		public ReactiveCommand<Unit, Unit> CloseViewCommand { get; }
 

@@ -14,7 +14,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "B")]
         public List<MapObjectName> Buildings { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientBuildingsForStreet;
+        ClientOperation IOperation.Operation => ClientOperation.BuildingsForStreet;
     }
 
     [DataContract]
@@ -26,6 +26,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "I", IsRequired = true)]
         public int StreetId { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientBuildingsForStreet;
+        ClientOperation IOperation.Operation => ClientOperation.BuildingsForStreet;
     }
 }

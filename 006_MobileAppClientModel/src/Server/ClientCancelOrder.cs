@@ -16,7 +16,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "DT", IsRequired = true)]
         public OrderDeleteTypeEnum DeleteType { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientCancelsOrder;
+        ClientOperation IOperation.Operation => ClientOperation.CancelOrder;
     }
 
     [DataContract]
@@ -28,6 +28,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "I", IsRequired = true)]
         public int OrderId { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientCancelsOrder;
+        ClientOperation IOperation.Operation => ClientOperation.CancelOrder;
     }
 }

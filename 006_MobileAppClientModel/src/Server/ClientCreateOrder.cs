@@ -38,7 +38,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "PC")]
         public int PassengersCount { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientCreateOrder;
+        ClientOperation IOperation.Operation => ClientOperation.CreateOrder;
     }
 
     /// <summary>
@@ -50,6 +50,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "O")]
         public ClientOrderModel Order { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientCreateOrder;
+        ClientOperation IOperation.Operation => ClientOperation.CreateOrder;
     }
 }

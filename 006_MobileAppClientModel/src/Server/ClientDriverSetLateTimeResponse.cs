@@ -19,6 +19,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "ST")]
         public int LateMinutes { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientDriverSetLateTime;
+        ClientOperation IOperation.Operation => ClientOperation.DriverSetLateTime;
     }
 }

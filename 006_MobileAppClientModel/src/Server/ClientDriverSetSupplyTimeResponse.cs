@@ -16,6 +16,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "ST")]
         public DateTime SupplyTime { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientDriverSetSupplyTime;
+        ClientOperation IOperation.Operation => ClientOperation.DriverSetSupplyTime;
     }
 }

@@ -20,6 +20,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "DI")]
         public ClientDriverInfo DriverInfo { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientDriverTakesOrder;
+        ClientOperation IOperation.Operation => ClientOperation.DriverTakesOrder;
     }
 }

@@ -16,7 +16,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "PT")]
         public MapPointType PointType { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetMapObject;
+        ClientOperation IOperation.Operation => ClientOperation.GetMapObject;
     }
 
     /// <summary>
@@ -25,6 +25,6 @@ namespace MobileApp.Client.Model.Server
     [DataContract]
     public class ClientGetMapObjectResponse : ClientMapObject, IResponse<ClientGetMapObjectRequest>
     {
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetMapObject;
+        ClientOperation IOperation.Operation => ClientOperation.GetMapObject;
     }
 }

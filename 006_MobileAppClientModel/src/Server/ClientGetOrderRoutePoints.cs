@@ -14,7 +14,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "ORP")]
         public List<WorldPoint> OrderRoutePoints { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetOrderRoutePoints;
+        ClientOperation IOperation.Operation => ClientOperation.GetOrderRoutePoints;
     }
 
     [DataContract]
@@ -26,6 +26,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "OI")]
         public int OrderId { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetOrderRoutePoints;
+        ClientOperation IOperation.Operation => ClientOperation.GetOrderRoutePoints;
     }
 }

@@ -14,7 +14,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "O")]
         public List<ClientOrderModel> Orders { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetOrders;
+        ClientOperation IOperation.Operation => ClientOperation.GetOrders;
     }
 
     [DataContract]
@@ -36,6 +36,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "ED")]
         public DateTime? EndDateTime { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetOrders;
+        ClientOperation IOperation.Operation => ClientOperation.GetOrders;
     }
 }

@@ -12,7 +12,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "CD")]
         public ClientDataModel ClientData { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetClientData;
+        ClientOperation IOperation.Operation => ClientOperation.GetClientData;
     }
 
     /// <summary>
@@ -21,6 +21,6 @@ namespace MobileApp.Client.Model.Server
     [DataContract]
     public class ClientGetClientDataRequest : IRequest<ClientGetClientDataResponse>
     {
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetClientData;
+        ClientOperation IOperation.Operation => ClientOperation.GetClientData;
     }
 }

@@ -14,7 +14,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "RP")]
         public List<WorldPoint> RoutePoints { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetRoutePoints;
+        ClientOperation IOperation.Operation => ClientOperation.GetRoutePoints;
     }
 
     /// <summary>
@@ -30,6 +30,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "T")]
         public WorldPoint To { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientGetRoutePoints;
+        ClientOperation IOperation.Operation => ClientOperation.GetRoutePoints;
     }
 }

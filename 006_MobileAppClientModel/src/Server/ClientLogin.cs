@@ -16,7 +16,7 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "P", IsRequired = true)]
         public string PhoneNumber { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientLogin;
+        ClientOperation IOperation.Operation => ClientOperation.Login;
     }
 
     /// <summary>
@@ -28,6 +28,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "P", IsRequired = true)]
         public string PhoneNumber { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientLogin;
+        ClientOperation IOperation.Operation => ClientOperation.Login;
     }
 }

@@ -16,6 +16,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "P", IsRequired = true)]
         public string PhoneNumber { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientLoginWithSmsCode;
+        ClientOperation IOperation.Operation => ClientOperation.LoginWithSmsCode;
     }
 }

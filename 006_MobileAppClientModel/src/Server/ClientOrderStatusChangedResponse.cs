@@ -19,6 +19,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "DT", IsRequired = true)]
         public OrderDeleteTypeEnum DeleteType { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientOrderStatus;
+        ClientOperation IOperation.Operation => ClientOperation.OrderStatusChanged;
     }
 }

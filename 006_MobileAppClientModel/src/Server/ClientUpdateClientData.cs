@@ -9,7 +9,7 @@ namespace MobileApp.Client.Model.Server
     [DataContract]
     public class ClientUpdateClientDataResponse : IResponse<ClientUpdateClientDataRequest>
     {
-        ClientOperation IOperation.Operation => ClientOperation.ClientUpdateClientData;
+        ClientOperation IOperation.Operation => ClientOperation.UpdateClientData;
     }
 
     [DataContract]
@@ -21,6 +21,6 @@ namespace MobileApp.Client.Model.Server
         [DataMember(Name = "CD")]
         public ClientDataModel ClientData { get; set; }
 
-        ClientOperation IOperation.Operation => ClientOperation.ClientUpdateClientData;
+        ClientOperation IOperation.Operation => ClientOperation.UpdateClientData;
     }
 }
