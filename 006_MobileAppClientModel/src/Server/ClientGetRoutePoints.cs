@@ -18,7 +18,7 @@ namespace MobileApp.Client.Model.Server
     }
 
     /// <summary>
-    /// A Custom or Unknown map object gives a default WorldPoint, so such points should be resolved
+    /// A UserAddress or None map object gives a default WorldPoint, so such points should be resolved
     /// before being sent.
     /// </summary>
     [DataContract]
