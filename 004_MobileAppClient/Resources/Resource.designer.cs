@@ -32,27 +32,45 @@ namespace MobileApp.Client.Android
             // resource value: 0x7F030002
             public const int DgOrderNotes = 2130903042;
             // resource value: 0x7F030003
-            public const int FOrderOptions = 2130903043;
+            public const int ExecuteOrderActivity = 2130903043;
             // resource value: 0x7F030004
-            public const int ItemAutocompleteAddress = 2130903044;
+            public const int FCreateOrder = 2130903044;
             // resource value: 0x7F030005
-            public const int LvItemNumber = 2130903045;
+            public const int FOrderOptions = 2130903045;
             // resource value: 0x7F030006
-            public const int LvItemOrderOption = 2130903046;
+            public const int ItemAutocompleteAddress = 2130903046;
             // resource value: 0x7F030007
-            public const int NavHeader = 2130903047;
+            public const int LvItemNumber = 2130903047;
             // resource value: 0x7F030008
-            public const int SetAddressActivity = 2130903048;
+            public const int LvItemOrder = 2130903048;
             // resource value: 0x7F030009
-            public const int SplashScreenView = 2130903049;
+            public const int LvItemOrderOption = 2130903049;
             // resource value: 0x7F03000A
-            public const int layout_dialog_taxi_info = 2130903050;
+            public const int LvItemOrderPoint = 2130903050;
             // resource value: 0x7F03000B
-            public const int login = 2130903051;
+            public const int LvItemTaxiType = 2130903051;
             // resource value: 0x7F03000C
-            public const int loginSmsActivation = 2130903052;
+            public const int LvItemText = 2130903052;
             // resource value: 0x7F03000D
-            public const int main = 2130903053;
+            public const int NavHeader = 2130903053;
+            // resource value: 0x7F03000E
+            public const int OrdersActiveActivity = 2130903054;
+            // resource value: 0x7F03000F
+            public const int OrdersHistoryActivity = 2130903055;
+            // resource value: 0x7F030010
+            public const int SetAddressActivity = 2130903056;
+            // resource value: 0x7F030011
+            public const int SplashScreenView = 2130903057;
+            // resource value: 0x7F030012
+            public const int UserDataActivity = 2130903058;
+            // resource value: 0x7F030013
+            public const int layout_dialog_taxi_info = 2130903059;
+            // resource value: 0x7F030014
+            public const int login = 2130903060;
+            // resource value: 0x7F030015
+            public const int loginSmsActivation = 2130903061;
+            // resource value: 0x7F030016
+            public const int main = 2130903062;
         }
 
         public partial class Array
@@ -84,93 +102,105 @@ namespace MobileApp.Client.Android
             // resource value: 0x7F060003
             public const int CallToDispatcher = 2131099651;
             // resource value: 0x7F060004
-            public const int Cancel = 2131099652;
+            public const int CallToDriver = 2131099652;
             // resource value: 0x7F060005
-            public const int Clear = 2131099653;
+            public const int Cancel = 2131099653;
             // resource value: 0x7F060006
-            public const int Currency = 2131099654;
+            public const int Clear = 2131099654;
             // resource value: 0x7F060007
-            public const int Empty = 2131099655;
+            public const int Currency = 2131099655;
             // resource value: 0x7F060008
-            public const int Enter = 2131099656;
+            public const int Empty = 2131099656;
             // resource value: 0x7F060009
-            public const int EnterPhoneNumber = 2131099657;
+            public const int Enter = 2131099657;
             // resource value: 0x7F06000A
-            public const int EnterSmsCode = 2131099658;
+            public const int EnterPhoneNumber = 2131099658;
             // resource value: 0x7F06000B
-            public const int HintToA = 2131099659;
+            public const int EnterSmsCode = 2131099659;
             // resource value: 0x7F06000C
-            public const int HintToQ = 2131099660;
+            public const int ExecuteOrderTitle = 2131099660;
             // resource value: 0x7F06000D
-            public const int LeftMenu = 2131099661;
+            public const int HintToA = 2131099661;
             // resource value: 0x7F06000E
-            public const int MyLocation = 2131099662;
+            public const int HintToQ = 2131099662;
             // resource value: 0x7F06000F
-            public const int MyOrders_Active = 2131099663;
+            public const int LateMinutes = 2131099663;
             // resource value: 0x7F060010
-            public const int MyOrders_History = 2131099664;
+            public const int LeftMenu = 2131099664;
             // resource value: 0x7F060011
-            public const int NewVersionAvailable = 2131099665;
+            public const int MyLocation = 2131099665;
             // resource value: 0x7F060012
-            public const int No = 2131099666;
+            public const int MyOrders_Active = 2131099666;
             // resource value: 0x7F060013
-            public const int Ok = 2131099667;
+            public const int MyOrders_History = 2131099667;
             // resource value: 0x7F060014
-            public const int OpenStorePage = 2131099668;
+            public const int NewVersionAvailable = 2131099668;
             // resource value: 0x7F060015
-            public const int OrderNotes = 2131099669;
+            public const int No = 2131099669;
             // resource value: 0x7F060016
-            public const int OrderNotesHint = 2131099670;
+            public const int Ok = 2131099670;
             // resource value: 0x7F060017
-            public const int OrderOptions = 2131099671;
+            public const int OpenStorePage = 2131099671;
             // resource value: 0x7F060018
-            public const int PhoneNumberHint = 2131099672;
+            public const int OrderClosed = 2131099672;
             // resource value: 0x7F060019
-            public const int RightMenu = 2131099673;
+            public const int OrderNotes = 2131099673;
             // resource value: 0x7F06001A
-            public const int SearchAddressHint = 2131099674;
+            public const int OrderNotesHint = 2131099674;
             // resource value: 0x7F06001B
-            public const int SmsActivation = 2131099675;
+            public const int OrderOptions = 2131099675;
             // resource value: 0x7F06001C
-            public const int SmsCodeHint = 2131099676;
+            public const int PhoneNumberHint = 2131099676;
             // resource value: 0x7F06001D
-            public const int TariffKmInStartPrice = 2131099677;
+            public const int RightMenu = 2131099677;
             // resource value: 0x7F06001E
-            public const int TariffMinInStartPrice = 2131099678;
+            public const int SearchAddressHint = 2131099678;
             // resource value: 0x7F06001F
-            public const int TariffPriceKm = 2131099679;
+            public const int SmsActivation = 2131099679;
             // resource value: 0x7F060020
-            public const int TariffPriceMin = 2131099680;
+            public const int SmsCodeHint = 2131099680;
             // resource value: 0x7F060021
-            public const int TariffPriceOutKm = 2131099681;
+            public const int SupplyTime = 2131099681;
             // resource value: 0x7F060022
-            public const int TariffPriceOutMin = 2131099682;
+            public const int TariffInfo = 2131099682;
             // resource value: 0x7F060023
-            public const int TariffPriceWaitMin = 2131099683;
+            public const int TariffKmInStartPrice = 2131099683;
             // resource value: 0x7F060024
-            public const int TariffStartPrice = 2131099684;
+            public const int TariffMinInStartPrice = 2131099684;
             // resource value: 0x7F060025
-            public const int TariffWaitMinInStartPrice = 2131099685;
+            public const int TariffPriceKm = 2131099685;
             // resource value: 0x7F060026
-            public const int ToQ = 2131099686;
+            public const int TariffPriceMin = 2131099686;
             // resource value: 0x7F060027
-            public const int UserData = 2131099687;
+            public const int TariffPriceOutKm = 2131099687;
             // resource value: 0x7F060028
-            public const int Yes = 2131099688;
+            public const int TariffPriceOutMin = 2131099688;
             // resource value: 0x7F060029
-            public const int ZoomIn = 2131099689;
+            public const int TariffPriceWaitMin = 2131099689;
             // resource value: 0x7F06002A
-            public const int ZoomOut = 2131099690;
+            public const int TariffStartPrice = 2131099690;
             // resource value: 0x7F06002B
-            public const int cancelling_reason_title = 2131099691;
+            public const int TariffWaitMinInStartPrice = 2131099691;
             // resource value: 0x7F06002C
-            public const int message_order_canceled = 2131099692;
+            public const int ToQ = 2131099692;
             // resource value: 0x7F06002D
-            public const int message_order_finished_by_driver_title = 2131099693;
+            public const int UserData = 2131099693;
             // resource value: 0x7F06002E
-            public const int message_order_finished_by_user_title = 2131099694;
+            public const int Yes = 2131099694;
             // resource value: 0x7F06002F
-            public const int unableToStartCall = 2131099695;
+            public const int ZoomIn = 2131099695;
+            // resource value: 0x7F060030
+            public const int ZoomOut = 2131099696;
+            // resource value: 0x7F060031
+            public const int cancelling_reason_title = 2131099697;
+            // resource value: 0x7F060032
+            public const int message_order_canceled = 2131099698;
+            // resource value: 0x7F060033
+            public const int message_order_finished_by_driver_title = 2131099699;
+            // resource value: 0x7F060034
+            public const int message_order_finished_by_user_title = 2131099700;
+            // resource value: 0x7F060035
+            public const int unableToStartCall = 2131099701;
         }
 
         public partial class Style
@@ -220,75 +250,147 @@ namespace MobileApp.Client.Android
             // resource value: 0x7F09000C
             public const int addedcost = 2131296268;
             // resource value: 0x7F09000D
-            public const int btnCancel = 2131296269;
+            public const int btnAddCost = 2131296269;
             // resource value: 0x7F09000E
-            public const int btnOk = 2131296270;
+            public const int btnCallDriver = 2131296270;
             // resource value: 0x7F09000F
-            public const int buttonChangeLanguage = 2131296271;
+            public const int btnCancel = 2131296271;
             // resource value: 0x7F090010
-            public const int call_to_dispatcher = 2131296272;
+            public const int btnCancelOrder = 2131296272;
             // resource value: 0x7F090011
-            public const int chechbox = 2131296273;
+            public const int btnCreateOrder = 2131296273;
             // resource value: 0x7F090012
-            public const int createOrderFragment = 2131296274;
+            public const int btnEditPhoneNumber = 2131296274;
             // resource value: 0x7F090013
-            public const int cvTariffPriceKm = 2131296275;
+            public const int btnLoadMore = 2131296275;
             // resource value: 0x7F090014
-            public const int cvTariffPriceMin = 2131296276;
+            public const int btnNotes = 2131296276;
             // resource value: 0x7F090015
-            public const int cvTariffPriceOutKm = 2131296277;
+            public const int btnOk = 2131296277;
             // resource value: 0x7F090016
-            public const int cvTariffPriceOutMin = 2131296278;
+            public const int btnRemovePoint = 2131296278;
             // resource value: 0x7F090017
-            public const int cvTariffPriceWaitMin = 2131296279;
+            public const int btnSave = 2131296279;
             // resource value: 0x7F090018
-            public const int cvTariffStartPrice = 2131296280;
+            public const int btnTariffInfo = 2131296280;
             // resource value: 0x7F090019
-            public const int drawerLayout = 2131296281;
+            public const int buttonChangeLanguage = 2131296281;
             // resource value: 0x7F09001A
-            public const int editTextNotes = 2131296282;
+            public const int call_to_dispatcher = 2131296282;
             // resource value: 0x7F09001B
-            public const int enterButton = 2131296283;
+            public const int chechbox = 2131296283;
             // resource value: 0x7F09001C
-            public const int leftMenu = 2131296284;
+            public const int createOrderFragment = 2131296284;
             // resource value: 0x7F09001D
-            public const int listView = 2131296285;
+            public const int cvAddedCost = 2131296285;
             // resource value: 0x7F09001E
-            public const int lvOptions = 2131296286;
+            public const int cvCost = 2131296286;
             // resource value: 0x7F09001F
-            public const int my_orders_active = 2131296287;
+            public const int cvPreCost = 2131296287;
             // resource value: 0x7F090020
-            public const int my_orders_history = 2131296288;
+            public const int cvTariffPriceKm = 2131296288;
             // resource value: 0x7F090021
-            public const int orderOptionsFragment = 2131296289;
+            public const int cvTariffPriceMin = 2131296289;
             // resource value: 0x7F090022
-            public const int phoneNumber = 2131296290;
+            public const int cvTariffPriceOutKm = 2131296290;
             // resource value: 0x7F090023
-            public const int rightMenu = 2131296291;
+            public const int cvTariffPriceOutMin = 2131296291;
             // resource value: 0x7F090024
-            public const int seekBar = 2131296292;
+            public const int cvTariffPriceWaitMin = 2131296292;
             // resource value: 0x7F090025
-            public const int smsCode = 2131296293;
+            public const int cvTariffStartPrice = 2131296293;
             // resource value: 0x7F090026
-            public const int splashTitle = 2131296294;
+            public const int drawerLayout = 2131296294;
             // resource value: 0x7F090027
-            public const int textDescription = 2131296295;
+            public const int editName = 2131296295;
             // resource value: 0x7F090028
-            public const int textName = 2131296296;
+            public const int editTextNotes = 2131296296;
             // resource value: 0x7F090029
-            public const int textNumber = 2131296297;
+            public const int enterButton = 2131296297;
             // resource value: 0x7F09002A
-            public const int textPhoneNumber = 2131296298;
+            public const int labelName = 2131296298;
             // resource value: 0x7F09002B
-            public const int txtDialogTaxiInfoName = 2131296299;
+            public const int labelPhoneNumber = 2131296299;
             // resource value: 0x7F09002C
-            public const int txtTariffKmInStartPrice = 2131296300;
+            public const int leftMenu = 2131296300;
             // resource value: 0x7F09002D
-            public const int txtTariffMinInStartPrice = 2131296301;
+            public const int listView = 2131296301;
             // resource value: 0x7F09002E
-            public const int txtTariffWaitMinInStartPrice = 2131296302;
+            public const int lvAddressPoints = 2131296302;
             // resource value: 0x7F09002F
-            public const int user_data = 2131296303;
+            public const int lvOptions = 2131296303;
+            // resource value: 0x7F090030
+            public const int lvOrderPoints = 2131296304;
+            // resource value: 0x7F090031
+            public const int lvOrders = 2131296305;
+            // resource value: 0x7F090032
+            public const int lvTaxiTypes = 2131296306;
+            // resource value: 0x7F090033
+            public const int my_orders_active = 2131296307;
+            // resource value: 0x7F090034
+            public const int my_orders_history = 2131296308;
+            // resource value: 0x7F090035
+            public const int orderMap = 2131296309;
+            // resource value: 0x7F090036
+            public const int orderOptionsFragment = 2131296310;
+            // resource value: 0x7F090037
+            public const int phoneNumber = 2131296311;
+            // resource value: 0x7F090038
+            public const int progressSearching = 2131296312;
+            // resource value: 0x7F090039
+            public const int rbTaxiType = 2131296313;
+            // resource value: 0x7F09003A
+            public const int rightMenu = 2131296314;
+            // resource value: 0x7F09003B
+            public const int seekBar = 2131296315;
+            // resource value: 0x7F09003C
+            public const int smsCode = 2131296316;
+            // resource value: 0x7F09003D
+            public const int splashTitle = 2131296317;
+            // resource value: 0x7F09003E
+            public const int textAddress = 2131296318;
+            // resource value: 0x7F09003F
+            public const int textAddressFrom = 2131296319;
+            // resource value: 0x7F090040
+            public const int textAddressTo = 2131296320;
+            // resource value: 0x7F090041
+            public const int textCarInfo = 2131296321;
+            // resource value: 0x7F090042
+            public const int textDates = 2131296322;
+            // resource value: 0x7F090043
+            public const int textDescription = 2131296323;
+            // resource value: 0x7F090044
+            public const int textDriverName = 2131296324;
+            // resource value: 0x7F090045
+            public const int textDriverPointTo = 2131296325;
+            // resource value: 0x7F090046
+            public const int textItem = 2131296326;
+            // resource value: 0x7F090047
+            public const int textLateTime = 2131296327;
+            // resource value: 0x7F090048
+            public const int textMinInWay = 2131296328;
+            // resource value: 0x7F090049
+            public const int textName = 2131296329;
+            // resource value: 0x7F09004A
+            public const int textNotes = 2131296330;
+            // resource value: 0x7F09004B
+            public const int textNumber = 2131296331;
+            // resource value: 0x7F09004C
+            public const int textPhoneNumber = 2131296332;
+            // resource value: 0x7F09004D
+            public const int textStatus = 2131296333;
+            // resource value: 0x7F09004E
+            public const int textSupplyTime = 2131296334;
+            // resource value: 0x7F09004F
+            public const int txtDialogTaxiInfoName = 2131296335;
+            // resource value: 0x7F090050
+            public const int txtTariffKmInStartPrice = 2131296336;
+            // resource value: 0x7F090051
+            public const int txtTariffMinInStartPrice = 2131296337;
+            // resource value: 0x7F090052
+            public const int txtTariffWaitMinInStartPrice = 2131296338;
+            // resource value: 0x7F090053
+            public const int user_data = 2131296339;
         }
     }
 }
