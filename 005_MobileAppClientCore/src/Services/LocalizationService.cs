@@ -189,7 +189,7 @@ namespace MobileApp.Client.Core.Services
 
             // Negative values of -0.3 or less fall through to the formatted text with a negative
             // number, for example -2 gives "-2".
-            return min > 0 && min < 1 ? LocalizationStrings.MinInWayInfoLessOneMin : String.Format(LocalizationStrings.MinInWayInfo, min.ToString("0"));
+            return min > 0 && min < 1 ? LocalizationStrings.MinInWayInfoLessOneMin : String.Format(LocalizationStrings.MinInWayInfo, ":", min.ToString("0"));
         }
 
         public ITariffInfoLocalization TariffInfo { get; } = new TariffInfoLocalization();
