@@ -15,7 +15,7 @@ namespace Dispatcher.TechnicalService
             /// a slash or the path gets a double one.
             /// </summary>
             public static string AppCreshReport { get; } = string.Format("{0}{1}{2}", Host, TechnicalServiceUri, "/AppCreshReport");
-            private static readonly string GetPlayMarketAppVersionUri = string.Format("{0}{1}{2}", Host, TechnicalServiceUri, "/PlayMarketAppVersion");
+            public static readonly string GetPlayMarketAppVersionUri = string.Format("{0}{1}{2}", Host, TechnicalServiceUri, "/PlayMarketAppVersion");
             private static readonly string UserFeedbackUri = string.Format("{0}{1}{2}", Host, TechnicalServiceUri, "/UserFeedback");
             private static readonly string CheckLicenceUri = string.Format("{0}{1}{2}", Host, TechnicalServiceUri, "/CheckLicence");
         }

@@ -17,6 +17,18 @@ namespace Dispatcher.TechnicalService.Model
                 await httpClient.PostJson(TechnicalServiceAddress.Request.AppCreshReport, jsonReq);
             }catch{}
         }
+
+        public static async Task<PlayMarketAppVersionResponse> PlayMarketAppVersion(IHttpClient httpClient, IJsonSerializer serializer, PlayMarketAppVersionRequest request)
+        {
+            // Any failure gives null, so the caller treats it as "no new version".
+            try
+            {
+                var jsonReq = serializer.Serialize(request);
+                var jsonResp = await httpClient.PostJson(TechnicalServiceAddress.Request.GetPlayMarketAppVersionUri, jsonReq);
+                return string.IsNullOrEmpty(jsonResp) ? null : serializer.Deserialize<PlayMarketAppVersionResponse>(jsonResp);
+            }catch{}
+            return null;
+        }
     }
     public interface IHttpClient
     {
