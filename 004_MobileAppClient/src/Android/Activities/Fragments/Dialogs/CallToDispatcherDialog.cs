@@ -19,10 +19,10 @@ namespace MobileApp.Client.Android.Activities.Fragments.Dialogs
     public class CallToDispatcherDialog : DialogFragmentBase
     {
         private readonly ReactiveList<DispatcherPhoneNumber> _numbers;
-        private readonly ReactiveCommand _callToDispatcherCommand;
+        private readonly System.Windows.Input.ICommand _callToDispatcherCommand;
 
         private CallToDispatcherDialog(Activity activity, ReactiveList<DispatcherPhoneNumber> numbers,
-            ReactiveCommand callToDispatcherCommand)
+            System.Windows.Input.ICommand callToDispatcherCommand)
             : base(activity)
         {
             _numbers = numbers;
@@ -66,7 +66,7 @@ namespace MobileApp.Client.Android.Activities.Fragments.Dialogs
         /// No numbers does nothing; exactly one is called at once without showing a dialog; two or
         /// more open the picker.
         /// </summary>
-        internal static void Show(Activity activity, ReactiveList<DispatcherPhoneNumber> numbers, ReactiveCommand callToDispatcherCommand)
+        internal static void Show(Activity activity, ReactiveList<DispatcherPhoneNumber> numbers, System.Windows.Input.ICommand callToDispatcherCommand)
         {
             if (numbers.IsEmpty)
                 return;
