@@ -1,0 +1,454 @@
+// Stands in for Android (Xamarin.Android): Google Maps (Android.Gms.Maps) — a map that keeps markers, lines, camera and my-location.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Gms.Maps.Model;
+using Android.Host;
+using Android.Locations;
+using Android.OS;
+using Android.Views;
+
+namespace Android.Gms.Maps
+{
+    public interface IOnMapReadyCallback
+    {
+        void OnMapReady(GoogleMap googleMap);
+    }
+
+    public class MapFragment : Fragment
+    {
+        internal GoogleMap Map { get; } = new GoogleMap();
+
+        public void GetMapAsync(IOnMapReadyCallback callback) => Device.Current.Ui.Enqueue(() =>
+        {
+            if (IsAdded)
+                callback.OnMapReady(Map);
+        });
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => new MapHostView(Activity, Map);
+    }
+
+    /// <summary>The place of a map on the screen.</summary>
+    internal class MapHostView : View
+    {
+        public MapHostView(Context context, GoogleMap map) : base(context)
+        {
+            Map = map;
+        }
+
+        public GoogleMap Map { get; }
+    }
+
+    public class UiSettings : Java.Lang.Object
+    {
+        public bool ZoomControlsEnabled { get; set; }
+
+        public bool MyLocationButtonEnabled { get; set; }
+
+        public bool CompassEnabled { get; set; }
+
+        public bool MapToolbarEnabled { get; set; }
+
+        public bool RotateGesturesEnabled { get; set; }
+
+        public bool ZoomGesturesEnabled { get; set; }
+
+        public bool ScrollGesturesEnabled { get; set; }
+
+        public bool TiltGesturesEnabled { get; set; }
+    }
+
+    public class CameraUpdate : Java.Lang.Object
+    {
+        internal CameraUpdate(Func<CameraPosition, CameraPosition> apply)
+        {
+            Apply = apply;
+        }
+
+        internal Func<CameraPosition, CameraPosition> Apply { get; }
+    }
+
+    public static class CameraUpdateFactory
+    {
+        public static CameraUpdate NewLatLng(LatLng latLng) => new CameraUpdate(c => new CameraPosition(latLng, c.Zoom, 0, 0));
+
+        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(c => new CameraPosition(latLng, zoom, 0, 0));
+
+        public static CameraUpdate ZoomIn() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom + 1, 0, 0));
+
+        public static CameraUpdate ZoomOut() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom - 1, 0, 0));
+
+        public static CameraUpdate ZoomTo(float zoom) => new CameraUpdate(c => new CameraPosition(c.Target, zoom, 0, 0));
+
+        public static CameraUpdate NewCameraPosition(CameraPosition position) => new CameraUpdate(c => position);
+
+        /// <summary>Centres on the bounds, zoomed so that their larger side fits.</summary>
+        public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int padding) => new CameraUpdate(c =>
+        {
+            var span = Math.Max(bounds.Northeast.Latitude - bounds.Southwest.Latitude, bounds.Northeast.Longitude - bounds.Southwest.Longitude);
+            return new CameraPosition(bounds.Center, span <= 0 ? c.Zoom : (float)Math.Round(Math.Log2(360 / span), 1), 0, 0);
+        });
+    }
+
+    public class GoogleMap : Java.Lang.Object
+    {
+        internal readonly List<Marker> Markers = new List<Marker>();
+        internal readonly List<Polyline> Lines = new List<Polyline>();
+        private bool _myLocationEnabled;
+
+        public event EventHandler<MapClickEventArgs> MapClick;
+
+        public event EventHandler<MarkerClickEventArgs> MarkerClick;
+
+        public event EventHandler<MarkerDragEndEventArgs> MarkerDragEnd;
+
+        public event EventHandler<MyLocationChangeEventArgs> MyLocationChange;
+
+        public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new LatLng(0, 0), 2, 0, 0);
+
+        public UiSettings UiSettings { get; } = new UiSettings();
+
+        public bool BuildingsEnabled { get; set; }
+
+        public bool TrafficEnabled { get; set; }
+
+        public int MapType { get; set; }
+
+        public bool MyLocationEnabled
+        {
+            get => _myLocationEnabled;
+            set
+            {
+                _myLocationEnabled = value;
+                Device.Current.Maps.Add(this);
+            }
+        }
+
+        /// <summary>The device's last location fix while my-location is on.</summary>
+        public Location MyLocation => _myLocationEnabled ? Device.Current.Location : null;
+
+        public Marker AddMarker(MarkerOptions options)
+        {
+            var marker = new Marker(this, options);
+            Markers.Add(marker);
+            return marker;
+        }
+
+        public Polyline AddPolyline(PolylineOptions options)
+        {
+            var line = new Polyline(this, options);
+            Lines.Add(line);
+            return line;
+        }
+
+        public void Clear()
+        {
+            Markers.Clear();
+            Lines.Clear();
+        }
+
+        public void MoveCamera(CameraUpdate update) => CameraPosition = update.Apply(CameraPosition);
+
+        public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+        }
+
+        internal void Click(LatLng point) => MapClick?.Invoke(this, new MapClickEventArgs(point));
+
+        internal void LocationChanged(Location location)
+        {
+            if (_myLocationEnabled)
+                MyLocationChange?.Invoke(this, new MyLocationChangeEventArgs(location));
+        }
+
+        internal void ClickMarker(Marker marker) => MarkerClick?.Invoke(this, new MarkerClickEventArgs(marker));
+
+        internal void DragMarker(Marker marker, LatLng to)
+        {
+            marker.Position = to;
+            MarkerDragEnd?.Invoke(this, new MarkerDragEndEventArgs(marker));
+        }
+
+        internal string Describe()
+        {
+            var lines = new List<string> { $"map camera {CameraPosition.Target} zoom {CameraPosition.Zoom.ToString(CultureInfo.InvariantCulture)}" + (MyLocation != null ? $", my location {new LatLng(MyLocation.Latitude, MyLocation.Longitude)}" : "") };
+            lines.AddRange(Markers.Select(m => $"marker \"{m.Title}\" {m.Position}" + (m.Visible ? "" : " (hidden)")));
+            lines.AddRange(Lines.Select(l => $"line {l.Points.Count} points: {string.Join(" - ", l.Points)}" + (l.Visible ? "" : " (hidden)")));
+            return string.Join("\n", lines);
+        }
+
+        protected override void Dispose(bool disposing) => Device.Current?.Maps.Remove(this);
+
+        public class MapClickEventArgs : EventArgs
+        {
+            public MapClickEventArgs(LatLng point)
+            {
+                Point = point;
+            }
+
+            public LatLng Point { get; }
+        }
+
+        public class MarkerClickEventArgs : EventArgs
+        {
+            public MarkerClickEventArgs(Marker marker)
+            {
+                Marker = marker;
+            }
+
+            public Marker Marker { get; }
+
+            public bool Handled { get; set; }
+        }
+
+        public class MarkerDragEndEventArgs : EventArgs
+        {
+            public MarkerDragEndEventArgs(Marker marker)
+            {
+                Marker = marker;
+            }
+
+            public Marker Marker { get; }
+        }
+
+        public class MyLocationChangeEventArgs : EventArgs
+        {
+            public MyLocationChangeEventArgs(Location location)
+            {
+                Location = location;
+            }
+
+            public Location Location { get; }
+        }
+    }
+}
+
+namespace Android.Gms.Maps.Model
+{
+    public class LatLng : Java.Lang.Object
+    {
+        public LatLng(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; }
+
+        public double Longitude { get; }
+
+        public override string ToString() => string.Create(CultureInfo.InvariantCulture, $"{Latitude:0.#####},{Longitude:0.#####}");
+    }
+
+    public class LatLngBounds : Java.Lang.Object
+    {
+        public LatLngBounds(LatLng southwest, LatLng northeast)
+        {
+            Southwest = southwest;
+            Northeast = northeast;
+        }
+
+        public LatLng Southwest { get; }
+
+        public LatLng Northeast { get; }
+
+        public LatLng Center => new LatLng((Southwest.Latitude + Northeast.Latitude) / 2, (Southwest.Longitude + Northeast.Longitude) / 2);
+
+        public class Builder : Java.Lang.Object
+        {
+            private readonly List<LatLng> _points = new List<LatLng>();
+
+            public Builder Include(LatLng point)
+            {
+                _points.Add(point);
+                return this;
+            }
+
+            public LatLngBounds Build() => new LatLngBounds(
+                new LatLng(_points.Min(p => p.Latitude), _points.Min(p => p.Longitude)),
+                new LatLng(_points.Max(p => p.Latitude), _points.Max(p => p.Longitude)));
+        }
+    }
+
+    public class CameraPosition : Java.Lang.Object
+    {
+        public CameraPosition(LatLng target, float zoom, float tilt, float bearing)
+        {
+            Target = target;
+            Zoom = zoom;
+        }
+
+        public LatLng Target { get; }
+
+        public float Zoom { get; }
+
+        public static CameraPosition FromLatLngZoom(LatLng target, float zoom) => new CameraPosition(target, zoom, 0, 0);
+    }
+
+    public class BitmapDescriptor : Java.Lang.Object
+    {
+    }
+
+    public static class BitmapDescriptorFactory
+    {
+        public const float HueRed = 0;
+        public const float HueGreen = 120;
+        public const float HueBlue = 240;
+
+        public static BitmapDescriptor FromBitmap(Graphics.Bitmap image) => new BitmapDescriptor();
+
+        public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor();
+
+        public static BitmapDescriptor DefaultMarker() => new BitmapDescriptor();
+
+        public static BitmapDescriptor DefaultMarker(float hue) => new BitmapDescriptor();
+    }
+
+    public class MarkerOptions : Java.Lang.Object
+    {
+        internal string TitleText { get; private set; }
+
+        internal LatLng PositionValue { get; private set; }
+
+        internal bool IsDraggable { get; private set; }
+
+        internal bool IsVisible { get; private set; } = true;
+
+        public MarkerOptions SetTitle(string title)
+        {
+            TitleText = title;
+            return this;
+        }
+
+        public MarkerOptions SetSnippet(string snippet) => this;
+
+        public MarkerOptions SetPosition(LatLng position)
+        {
+            PositionValue = position;
+            return this;
+        }
+
+        public MarkerOptions Draggable(bool draggable)
+        {
+            IsDraggable = draggable;
+            return this;
+        }
+
+        public MarkerOptions Visible(bool visible)
+        {
+            IsVisible = visible;
+            return this;
+        }
+
+        public MarkerOptions SetIcon(BitmapDescriptor icon) => this;
+
+        public MarkerOptions Anchor(float u, float v) => this;
+
+        public MarkerOptions SetRotation(float rotation) => this;
+    }
+
+    public class Marker : Java.Lang.Object
+    {
+        private readonly GoogleMap _map;
+
+        internal Marker(GoogleMap map, MarkerOptions options)
+        {
+            _map = map;
+            Title = options.TitleText;
+            Position = options.PositionValue;
+            Draggable = options.IsDraggable;
+            Visible = options.IsVisible;
+        }
+
+        public string Id => $"m{_map.Markers.IndexOf(this)}";
+
+        public string Title { get; set; }
+
+        public string Snippet { get; set; }
+
+        public LatLng Position { get; set; }
+
+        public bool Visible { get; set; }
+
+        public bool Draggable { get; set; }
+
+        public float Rotation { get; set; }
+
+        public void SetIcon(BitmapDescriptor icon)
+        {
+        }
+
+        public void ShowInfoWindow()
+        {
+        }
+
+        public void HideInfoWindow()
+        {
+        }
+
+        public void Remove() => _map.Markers.Remove(this);
+    }
+
+    public class PolylineOptions : Java.Lang.Object
+    {
+        internal readonly List<LatLng> PointList = new List<LatLng>();
+
+        internal int ColorValue { get; private set; }
+
+        internal float WidthValue { get; private set; }
+
+        public PolylineOptions Add(LatLng point)
+        {
+            PointList.Add(point);
+            return this;
+        }
+
+        public PolylineOptions Add(params LatLng[] points)
+        {
+            PointList.AddRange(points);
+            return this;
+        }
+
+        public PolylineOptions InvokeColor(int color)
+        {
+            ColorValue = color;
+            return this;
+        }
+
+        public PolylineOptions InvokeWidth(float width)
+        {
+            WidthValue = width;
+            return this;
+        }
+
+        public PolylineOptions Geodesic(bool geodesic) => this;
+    }
+
+    public class Polyline : Java.Lang.Object
+    {
+        private readonly GoogleMap _map;
+
+        internal Polyline(GoogleMap map, PolylineOptions options)
+        {
+            _map = map;
+            Points = options.PointList.ToList();
+            Color = options.ColorValue;
+            Width = options.WidthValue;
+        }
+
+        public IList<LatLng> Points { get; set; }
+
+        public int Color { get; set; }
+
+        public float Width { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        public void Remove() => _map.Lines.Remove(this);
+    }
+}
