@@ -333,7 +333,7 @@ namespace MobileApp.Client.Core.StateProvider
             _setAddressStateProvider.SetAddress.Send(Tuple.Create(mapObject, isSupplyPoint));
             _navigationService.ToSetAddress.Send();
 
-            return _setAddressStateProvider.UserAddress.AsObservable(this).Take(1).ToTask();
+            return _setAddressStateProvider.UserAddress.AsObservable(this, false).Take(1).ToTask();
         }
         
         /// <summary>
