@@ -27,6 +27,7 @@ namespace DispatchServer
         public ClientSession(DispatchHost host)
         {
             _host = host;
+            _host.Sessions[this] = true;
         }
 
         private sealed class Refusal : Exception
@@ -47,11 +48,22 @@ namespace DispatchServer
 
         internal void SendText(string json)
         {
-            Send(json);
+            if (State == WebSocketState.Open)
+            {
+                Send(json);
+            }
         }
 
-        protected override void OnOpen()
+        /// <summary>
+        /// Reads the query on the first message: websocket-sharp drops (on .NET Core) a message that
+        /// arrives while OnOpen still runs, so the session does nothing there.
+        /// </summary>
+        private void Open()
         {
+            if (_deviceUid != null)
+            {
+                return;
+            }
             _deviceUid = Context.QueryString["deviceuid"] ?? "";
             var phone = NormalizePhone(Context.QueryString["phonenumber"]);
             lock (_host.Sync)
@@ -62,7 +74,6 @@ namespace DispatchServer
                     Phone = phone;
                 }
             }
-            _host.Sessions[this] = true;
         }
 
         protected override void OnClose(CloseEventArgs e)
@@ -72,6 +83,7 @@ namespace DispatchServer
 
         protected override void OnMessage(MessageEventArgs e)
         {
+            Open();
             var head = Json.Deserialize<ClientRequestBase>(e.Data);
             if (head == null)
             {

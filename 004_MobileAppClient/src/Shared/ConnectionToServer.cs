@@ -72,7 +72,7 @@ namespace MobileApp.Client.Shared
             _webSocket.OnError -= OnError;
             _webSocket.OnMessage -= OnMessage;
 
-            _webSocket.CloseAsync(WebSocketSharp.CloseStatusCode.Normal);
+            _webSocket.Close(WebSocketSharp.CloseStatusCode.Normal);
             _webSocket = null;
         }
 
@@ -129,7 +129,7 @@ namespace MobileApp.Client.Shared
                 _webSocket.OnError += OnError;
                 _webSocket.OnMessage += OnMessage;
 
-                _webSocket.ConnectAsync();
+                Task.Run(_webSocket.Connect);
             }
             catch(Exception e)
             {
@@ -184,7 +184,7 @@ namespace MobileApp.Client.Shared
 
                     if(sendAsync)
                     {
-                        _webSocket?.SendAsync(json, success => { taskCompletionSource.SetResult(success); });
+                        _webSocket?.Send(json); taskCompletionSource.SetResult(_webSocket != null);
                     }
                     else
                     {
