@@ -515,6 +515,11 @@ namespace Android.App
 
         public virtual void Show()
         {
+            if (!Device.Current.Ui.IsCurrent)
+            {
+                Device.Current.Ui.Enqueue(Show);
+                return;
+            }
             if (IsShowing)
                 return;
             IsShowing = true;
@@ -524,6 +529,11 @@ namespace Android.App
 
         public virtual void Dismiss()
         {
+            if (!Device.Current.Ui.IsCurrent)
+            {
+                Device.Current.Ui.Enqueue(Dismiss);
+                return;
+            }
             if (!IsShowing)
                 return;
             IsShowing = false;

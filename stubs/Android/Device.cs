@@ -335,12 +335,14 @@ namespace Android.Host
                     Pick(args.Length == 1 || args[0] == "dialog" ? null : args[0], (int)Number(args[^1]) - 1);
                     break;
                 case "menu":
+                    Modal();
                     Menu(top, Arg(0));
                     break;
                 case "back":
                     Back(top);
                     break;
                 case "map":
+                    Modal();
                     var map = Walk(top.ContentView).OfType<MapHostView>().FirstOrDefault(Shown) ?? throw new CommandException("no map on the screen");
                     map.Map.Click(new LatLng(Number(Arg(0)), Number(Arg(1))));
                     break;
@@ -361,8 +363,8 @@ namespace Android.Host
 
         private IEnumerable<Dialog> TopDialogs => Dialogs.Where(d => d.Activity == Top || d.Activity == null).Reverse();
 
-        /// <summary>Views in screen order: the dialogs' first (top dialog first), then the activity's, list rows included.</summary>
-        private IEnumerable<View> ScreenViews => TopDialogs.SelectMany(d => Walk(d.ContentView)).Concat(Walk(Top?.ContentView));
+        /// <summary>The views a user can reach, in screen order, list rows included: the top dialog's while one is open (it is modal), else the activity's.</summary>
+        private IEnumerable<View> ScreenViews => TopDialogs.FirstOrDefault() is Dialog dialog ? Walk(dialog.ContentView) : Walk(Top?.ContentView);
 
         private static IEnumerable<View> Walk(View view)
         {
@@ -383,7 +385,8 @@ namespace Android.Host
         }
 
         private View FindView(string name, int nth = 1) =>
-            ScreenViews.Where(v => v.IdName == name).Skip(nth - 1).FirstOrDefault() ?? throw new CommandException($"no view '{name}' on the screen");
+            ScreenViews.Where(v => v.IdName == name).Skip(nth - 1).FirstOrDefault()
+            ?? throw new CommandException(TopDialogs.Any() ? $"no view '{name}' in the open dialog" : $"no view '{name}' on the screen");
 
         private static bool Shown(View view)
         {
@@ -429,6 +432,12 @@ namespace Android.Host
                 default:
                     throw new CommandException($"{name} has no rows");
             }
+        }
+
+        private void Modal()
+        {
+            if (TopDialogs.Any())
+                throw new CommandException("a dialog is open: answer it or go back first");
         }
 
         private static void Check(int index, int count)
@@ -581,6 +590,8 @@ namespace Android.Host
                     var n = 0;
                     foreach (var item in navigation.Items)
                         sb.AppendLine($"{pad}{++n}. {item}{(item.IsChecked ? " (checked)" : "")}");
+                    foreach (var child in navigation.Children)
+                        RenderView(sb, child, depth);
                     break;
                 case ViewGroup group:
                     foreach (var child in group.Children)
