@@ -9,15 +9,20 @@ namespace DeviceConsole
     {
         public static void Main(string[] args)
         {
+            // The screen goes to standard output; what the app itself prints goes to standard error, as to a device's log.
+            var screen = Console.Out;
+            Console.SetOut(Console.Error);
             var device = Device.Start(args.Length > 0 ? args[0] : null);
-            Console.WriteLine(device.Screen);
+            screen.WriteLine(device.Screen);
+            screen.Flush();
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 if (line.Trim() == "")
                     continue;
-                Console.WriteLine($"> {line.Trim()}");
-                Console.WriteLine(device.Run(line));
+                screen.WriteLine($"> {line.Trim()}");
+                screen.WriteLine(device.Run(line));
+                screen.Flush();
             }
             Environment.Exit(0);
         }
