@@ -1,33 +1,55 @@
 // Stands in for the dispatch server: one app connection, answering each request envelope with the same id.
 using System;
+using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
 using JsonSerializer;
 using MobileApp.Client.Model;
 using MobileApp.Client.Model.Server;
 using MobileApp.Client.Model.Server.Base;
 using MobileApp.Model;
 using Model;
-using WebSocketSharp;
-using WebSocketSharp.Server;
 
 namespace DispatchServer
 {
-    public class ClientSession : WebSocketBehavior
+    /// <summary>
+    /// One app connection: the websocket handshake is made here over the TCP stream, then
+    /// System.Net.WebSockets carries the frames (websocket-sharp's server drops messages on .NET Core).
+    /// </summary>
+    public class ClientSession
     {
         private const int HistoryPage = 5;
 
         private readonly DispatchHost _host;
-        private string _deviceUid;
+        private readonly object _sendLock = new object();
+        private readonly string _deviceUid;
+        private WebSocket _socket;
 
         /// <summary>
         /// The logged-in client's phone, null before login.
         /// </summary>
         public string Phone { get; private set; }
 
-        public ClientSession(DispatchHost host)
+        private ClientSession(DispatchHost host, NameValueCollection query)
         {
             _host = host;
-            _host.Sessions[this] = true;
+            _deviceUid = query["deviceuid"] ?? "";
+            var phone = NormalizePhone(query["phonenumber"]);
+            lock (_host.Sync)
+            {
+                // A device that already confirmed this phone is logged in at once.
+                if (phone.Length > 0 && _host.Confirmed.Contains(_deviceUid + "|" + phone) && !_host.Banned.Contains(phone))
+                {
+                    Phone = phone;
+                }
+            }
         }
 
         private sealed class Refusal : Exception
@@ -46,90 +68,137 @@ namespace DispatchServer
             return digits.Length == 0 ? "" : "+" + digits;
         }
 
-        internal void SendText(string json)
-        {
-            if (State == WebSocketState.Open)
-            {
-                Send(json);
-            }
-        }
-
         /// <summary>
-        /// Reads the query on the first message: websocket-sharp drops (on .NET Core) a message that
-        /// arrives while OnOpen still runs, so the session does nothing there.
+        /// Answers the upgrade request of /ClientApp.ashx, then reads messages until the app closes.
         /// </summary>
-        private void Open()
+        public static async Task Serve(DispatchHost host, TcpClient client)
         {
-            if (_deviceUid != null)
+            using (client)
             {
-                return;
-            }
-            _deviceUid = Context.QueryString["deviceuid"] ?? "";
-            var phone = NormalizePhone(Context.QueryString["phonenumber"]);
-            lock (_host.Sync)
-            {
-                // A device that already confirmed this phone is logged in at once.
-                if (phone.Length > 0 && _host.Confirmed.Contains(_deviceUid + "|" + phone) && !_host.Banned.Contains(phone))
+                var stream = client.GetStream();
+                var request = new StringBuilder();
+                var one = new byte[1];
+                while (!request.ToString().EndsWith("\r\n\r\n") && await stream.ReadAsync(one, 0, 1) == 1)
                 {
-                    Phone = phone;
+                    request.Append((char)one[0]);
+                }
+                var lines = request.ToString().Split("\r\n");
+                var target = lines[0].Split(' ').Skip(1).FirstOrDefault() ?? "";
+                var key = lines.Where(a => a.StartsWith("Sec-WebSocket-Key:", StringComparison.OrdinalIgnoreCase))
+                    .Select(a => a.Substring(18).Trim()).FirstOrDefault();
+                var path = target.Split('?')[0];
+                if (path != "/ClientApp.ashx" || key == null)
+                {
+                    await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\n\r\n"));
+                    return;
+                }
+                var accept = Convert.ToBase64String(SHA1.HashData(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+                await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\n" +
+                    $"Connection: Upgrade\r\nSec-WebSocket-Accept: {accept}\r\n\r\n"));
+
+                var session = new ClientSession(host, HttpUtility.ParseQueryString(target.Substring(path.Length)));
+                session._socket = WebSocket.CreateFromStream(stream, new WebSocketCreationOptions { IsServer = true });
+                host.Sessions[session] = true;
+                try
+                {
+                    await session.Receive();
+                }
+                catch (Exception)
+                {
+                    // the app went away
+                }
+                finally
+                {
+                    host.Sessions.TryRemove(session, out _);
                 }
             }
         }
 
-        protected override void OnClose(CloseEventArgs e)
+        private async Task Receive()
         {
-            _host.Sessions.TryRemove(this, out _);
+            var buffer = new byte[8192];
+            var message = new MemoryStream();
+            while (_socket.State == WebSocketState.Open)
+            {
+                var result = await _socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                if (result.MessageType == WebSocketMessageType.Close)
+                {
+                    await _socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
+                    return;
+                }
+                message.Write(buffer, 0, result.Count);
+                if (result.EndOfMessage)
+                {
+                    var text = Encoding.UTF8.GetString(message.ToArray());
+                    message.SetLength(0);
+                    if (text.Length > 0)
+                    {
+                        OnMessage(text);
+                    }
+                }
+            }
         }
 
-        protected override void OnMessage(MessageEventArgs e)
+        internal void Send(string json)
         {
-            Open();
-            var head = Json.Deserialize<ClientRequestBase>(e.Data);
+            lock (_sendLock)
+            {
+                if (_socket.State == WebSocketState.Open)
+                {
+                    _socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Text, true,
+                        CancellationToken.None).GetAwaiter().GetResult();
+                }
+            }
+        }
+
+        private void OnMessage(string data)
+        {
+            var head = Json.Deserialize<ClientRequestBase>(data);
             if (head == null)
             {
                 return;
             }
             switch (head.Operation)
             {
-                case ClientOperation.Login: Reply<ClientLoginRequest, ClientLoginResponse>(e.Data, Login, false); break;
-                case ClientOperation.LoginWithSmsCode: Reply<ClientLoginWithSmsCodeRequest, ClientLoginWithSmsCodeResponse>(e.Data, LoginWithSmsCode, false); break;
-                case ClientOperation.GetSettings: Reply<ClientSettingsRequest, ClientSettingsResponse>(e.Data, GetSettings, false); break;
+                case ClientOperation.Login: Reply<ClientLoginRequest, ClientLoginResponse>(data, Login, false); break;
+                case ClientOperation.LoginWithSmsCode: Reply<ClientLoginWithSmsCodeRequest, ClientLoginWithSmsCodeResponse>(data, LoginWithSmsCode, false); break;
+                case ClientOperation.GetSettings: Reply<ClientSettingsRequest, ClientSettingsResponse>(data, GetSettings, false); break;
                 case ClientOperation.SearchAddress:
-                    Reply<ClientSearchAddressRequest, ClientSearchAddressResponse>(e.Data,
+                    Reply<ClientSearchAddressRequest, ClientSearchAddressResponse>(data,
                         r => new ClientSearchAddressResponse { MapObjects = Town.Search(r.Query) }, false);
                     break;
                 case ClientOperation.BuildingsForStreet:
-                    Reply<ClientBuildingsForStreetRequest, ClientBuildingsForStreetResponse>(e.Data,
+                    Reply<ClientBuildingsForStreetRequest, ClientBuildingsForStreetResponse>(data,
                         r => new ClientBuildingsForStreetResponse { Buildings = Town.BuildingsOf(r.StreetId) }, false);
                     break;
                 case ClientOperation.GetMapObject:
-                    Reply<ClientGetMapObjectRequest, ClientGetMapObjectResponse>(e.Data,
+                    Reply<ClientGetMapObjectRequest, ClientGetMapObjectResponse>(data,
                         r => Town.MapObject<ClientGetMapObjectResponse>(r.Id, r.PointType), false);
                     break;
                 case ClientOperation.GetAddressByLocation:
-                    Reply<ClientAddressByLocationRequest, ClientAddressByLocationResponse>(e.Data,
+                    Reply<ClientAddressByLocationRequest, ClientAddressByLocationResponse>(data,
                         r => new ClientAddressByLocationResponse { Building = Town.NearestBuilding(r.Point ?? new WorldPoint()) }, false);
                     break;
-                case ClientOperation.GetPreOrderCost: Reply<ClientPreOrderCostRequest, ClientPreOrderCostResponse>(e.Data, GetPreOrderCost, false); break;
+                case ClientOperation.GetPreOrderCost: Reply<ClientPreOrderCostRequest, ClientPreOrderCostResponse>(data, GetPreOrderCost, false); break;
                 case ClientOperation.GetRoutePoints:
-                    Reply<ClientGetRoutePointsRequest, ClientGetRoutePointsResponse>(e.Data,
+                    Reply<ClientGetRoutePointsRequest, ClientGetRoutePointsResponse>(data,
                         r => new ClientGetRoutePointsResponse { RoutePoints = Town.Line(new[] { r.From, r.To }) }, false);
                     break;
-                case ClientOperation.CreateOrder: Reply<ClientCreateOrderRequest, ClientCreateOrderResponse>(e.Data, CreateOrder, true); break;
-                case ClientOperation.CancelOrder: Reply<ClientCancelOrderRequest, ClientCancelOrderResponse>(e.Data, CancelOrder, true); break;
-                case ClientOperation.GetOrders: Reply<ClientGetOrdersRequest, ClientGetOrdersResponse>(e.Data, GetOrders, true); break;
+                case ClientOperation.CreateOrder: Reply<ClientCreateOrderRequest, ClientCreateOrderResponse>(data, CreateOrder, true); break;
+                case ClientOperation.CancelOrder: Reply<ClientCancelOrderRequest, ClientCancelOrderResponse>(data, CancelOrder, true); break;
+                case ClientOperation.GetOrders: Reply<ClientGetOrdersRequest, ClientGetOrdersResponse>(data, GetOrders, true); break;
                 case ClientOperation.GetOrderRoutePoints:
-                    Reply<ClientGetOrderRoutePointsRequest, ClientGetOrderRoutePointsResponse>(e.Data,
+                    Reply<ClientGetOrderRoutePointsRequest, ClientGetOrderRoutePointsResponse>(data,
                         r => new ClientGetOrderRoutePointsResponse { OrderRoutePoints = Town.Line(MyOrder(r.OrderId).Points) }, true);
                     break;
-                case ClientOperation.GetDriverPosition: Reply<ClientGetDriverPositionRequest, ClientGetDriverPositionResponse>(e.Data, GetDriverPosition, true); break;
-                case ClientOperation.ClientInformed: Reply<ClientInformedRequest, ClientInformedResponse>(e.Data, ClientInformed, true); break;
+                case ClientOperation.GetDriverPosition: Reply<ClientGetDriverPositionRequest, ClientGetDriverPositionResponse>(data, GetDriverPosition, true); break;
+                case ClientOperation.ClientInformed: Reply<ClientInformedRequest, ClientInformedResponse>(data, ClientInformed, true); break;
                 case ClientOperation.GetClientData:
-                    Reply<ClientGetClientDataRequest, ClientGetClientDataResponse>(e.Data,
+                    Reply<ClientGetClientDataRequest, ClientGetClientDataResponse>(data,
                         r => new ClientGetClientDataResponse { ClientData = ClientData() }, true);
                     break;
                 case ClientOperation.UpdateClientData:
-                    Reply<ClientUpdateClientDataRequest, ClientUpdateClientDataResponse>(e.Data, r =>
+                    Reply<ClientUpdateClientDataRequest, ClientUpdateClientDataResponse>(data, r =>
                     {
                         ClientData().Name = r.ClientData?.Name;
                         return new ClientUpdateClientDataResponse();

@@ -1,11 +1,13 @@
-// Stands in for the dispatch server: its websocket endpoint, the technical service and the dispatcher's console.
+// Stands in for the dispatch server: its websocket endpoint (ws://...:17005/ClientApp.ashx), the technical service and the dispatcher's console.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using Dispatcher.TechnicalService.Model;
 using JsonSerializer;
 using MobileApp.Client.Model;
@@ -37,7 +39,7 @@ namespace DispatchServer
         private readonly TextWriter _output;
         private readonly string _storeVersion;
         private readonly Random _random = new Random();
-        private WebSocketServer _webSocketServer;
+        private TcpListener _listener;
         private HttpServer _httpServer;
         private int _lastOrderId;
 
@@ -62,9 +64,9 @@ namespace DispatchServer
 
         public void Start()
         {
-            _webSocketServer = new WebSocketServer(IPAddress.Loopback, ClientPort);
-            _webSocketServer.AddWebSocketService("/ClientApp.ashx", () => new ClientSession(this));
-            _webSocketServer.Start();
+            _listener = new TcpListener(IPAddress.Loopback, ClientPort);
+            _listener.Start();
+            Task.Run(Accept);
 
             _httpServer = new HttpServer(IPAddress.Loopback, TechnicalServicePort);
             _httpServer.OnPost += (sender, e) => TechnicalService(e);
@@ -72,11 +74,29 @@ namespace DispatchServer
             Print($"Dispatch server on port {ClientPort}, technical service on port {TechnicalServicePort}. Type help.");
         }
 
+        private async Task Accept()
+        {
+            var listener = _listener;
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = await listener.AcceptTcpClientAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                _ = Task.Run(() => ClientSession.Serve(this, client));
+            }
+        }
+
         public void Stop()
         {
-            _webSocketServer?.Stop();
+            _listener?.Stop();
             _httpServer?.Stop();
-            _webSocketServer = null;
+            _listener = null;
             _httpServer = null;
         }
 
@@ -157,7 +177,7 @@ namespace DispatchServer
             var sessions = Sessions.Keys.Where(a => a.Phone == order.Phone).ToList();
             foreach (var session in sessions)
             {
-                session.SendText(json);
+                session.Send(json);
             }
             Print($"{operation} sent to {order.Phone} ({sessions.Count} connection(s))");
         }

@@ -218,7 +218,7 @@ namespace MobileApp.Client.Shared
 
         private void OnOpen(object sender, EventArgs e)
         {
-            ChangeConnectionState(ConnectionState.Connected);
+            Task.Run(() => ChangeConnectionState(ConnectionState.Connected));
         }
 
         public void CheckConnection()
