@@ -52,6 +52,8 @@ namespace Tests.AndroidApp
             var bin = AppContext.BaseDirectory;
             var configuration = new DirectoryInfo(bin).Parent.Name;
             var dll = Path.GetFullPath(Path.Combine(bin, "../../../../stubs/Android/Device/bin", configuration, "net10.0/Device.dll"));
+            if (!File.Exists(dll))
+                throw new FileNotFoundException("The device console is built with the solution (dotnet build TaxiClient.slnx).", dll);
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.ArgumentList.Add(dll);
             start.ArgumentList.Add(storageFolder);
