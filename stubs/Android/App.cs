@@ -24,13 +24,9 @@ namespace Android.App
 
         public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
 
-        public Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-
         public Type ParentActivity { get; set; }
 
         public bool NoHistory { get; set; }
-
-        public SoftInput WindowSoftInputMode { get; set; }
     }
 
     public class Application : Context
@@ -60,8 +56,6 @@ namespace Android.App
         public FragmentManager FragmentManager { get; }
 
         public Window Window { get; } = new Window();
-
-        public Application Application => (Application)App.Application.Context;
 
         public MenuInflater MenuInflater { get; } = new MenuInflater();
 
@@ -93,8 +87,6 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
 
-        public View FindViewById(int id) => ContentView?.FindViewById(id);
-
         public void RunOnUiThread(Action action)
         {
             if (Device.Current.Ui.IsCurrent)
@@ -111,30 +103,11 @@ namespace Android.App
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
-        public void InvalidateOptionsMenu()
-        {
-            var menu = new Menu();
-            OnCreateOptionsMenu(menu);
-            OptionsMenu = menu;
-        }
-
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
-        protected virtual void OnStart()
-        {
-        }
-
         protected virtual void OnResume()
-        {
-        }
-
-        protected virtual void OnPause()
-        {
-        }
-
-        protected virtual void OnStop()
         {
         }
 
@@ -145,9 +118,10 @@ namespace Android.App
         internal void PerformCreate()
         {
             OnCreate(null);
-            OnStart();
             PerformResume();
-            InvalidateOptionsMenu();
+            var menu = new Menu();
+            OnCreateOptionsMenu(menu);
+            OptionsMenu = menu;
         }
 
         internal void PerformResume()
@@ -164,8 +138,6 @@ namespace Android.App
             if (!Resumed)
                 return;
             Resumed = false;
-            FragmentManager.Each(f => f.OnPause());
-            OnPause();
         }
 
         internal void PerformDestroy()
@@ -174,7 +146,6 @@ namespace Android.App
                 return;
             IsFinishing = true;
             PerformPause();
-            OnStop();
             FragmentManager.DestroyAll();
             IsDestroyed = true;
             OnDestroy();
@@ -186,13 +157,9 @@ namespace Android.App
     {
         public Activity Activity { get; internal set; }
 
-        public Context Context => Activity;
-
         public View View { get; internal set; }
 
         public int Id { get; internal set; }
-
-        public string Tag { get; internal set; }
 
         public bool IsAdded => Activity != null && !Removed;
 
@@ -202,29 +169,13 @@ namespace Android.App
 
         public FragmentManager FragmentManager => Activity?.FragmentManager;
 
-        public Content.Res.Resources Resources => Content.Res.Resources.Shared;
-
-        public string GetString(int resId) => Resources.GetString(resId);
-
-        public virtual void OnAttach(Context context)
-        {
-        }
-
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState)
-        {
-        }
-
         public virtual void OnActivityCreated(Bundle savedInstanceState)
-        {
-        }
-
-        public virtual void OnStart()
         {
         }
 
@@ -232,38 +183,19 @@ namespace Android.App
         {
         }
 
-        public virtual void OnPause()
-        {
-        }
-
-        public virtual void OnStop()
-        {
-        }
-
-        public virtual void OnDestroyView()
-        {
-        }
-
         public virtual void OnDestroy()
-        {
-        }
-
-        public virtual void OnDetach()
         {
         }
 
         internal virtual View PerformCreateView(ViewGroup container)
         {
             View = OnCreateView(Activity.LayoutInflater, container, null);
-            if (View != null)
-                OnViewCreated(View, null);
             return View;
         }
 
         internal virtual void PerformStart()
         {
             OnActivityCreated(null);
-            OnStart();
             if (Activity.Resumed)
                 OnResume();
         }
@@ -285,10 +217,6 @@ namespace Android.App
         public Fragment FindFragmentById(int id) => _fragments.LastOrDefault(f => f.Id == id || f.ContainerId == id && id != 0);
 
         public T FindFragmentById<T>(int id) where T : Fragment => FindFragmentById(id) as T;
-
-        public Fragment FindFragmentByTag(string tag) => _fragments.LastOrDefault(f => f.Tag == tag && tag != null);
-
-        public T FindFragmentByTag<T>(string tag) where T : Fragment => FindFragmentByTag(tag) as T;
 
         public bool ExecutePendingTransactions()
         {
@@ -316,7 +244,6 @@ namespace Android.App
         {
             _fragments.Add(fragment);
             fragment.Activity = _activity;
-            fragment.OnAttach(_activity);
             fragment.OnCreate(null);
             var view = fragment.PerformCreateView(container);
             Device.Current.Ui.Enqueue(() =>
@@ -332,7 +259,6 @@ namespace Android.App
             if (_activity.IsDestroyed)
                 return;
             fragment.ContainerId = containerId;
-            fragment.Tag = tag;
             var container = containerId == 0 ? null : _activity.FindViewById<ViewGroup>(containerId);
             var view = AttachNow(fragment, container);
             if (view != null && container != null)
@@ -351,12 +277,8 @@ namespace Android.App
             if (!_fragments.Remove(fragment))
                 return;
             fragment.Removed = true;
-            fragment.OnPause();
-            fragment.OnStop();
             fragment.View?.Parent?.RemoveView(fragment.View);
-            fragment.OnDestroyView();
             fragment.OnDestroy();
-            fragment.OnDetach();
         }
 
         internal void DestroyAll()
@@ -400,8 +322,6 @@ namespace Android.App
             return this;
         }
 
-        public FragmentTransaction AddToBackStack(string name) => this;
-
         public int Commit()
         {
             _manager.Schedule(_operations);
@@ -411,17 +331,13 @@ namespace Android.App
         public int CommitAllowingStateLoss() => Commit();
     }
 
-    public class DialogFragment : Fragment, IDialogInterface
+    public class DialogFragment : Fragment
     {
         public Dialog Dialog { get; private set; }
-
-        public bool Cancelable { get; set; } = true;
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
         public int Show(FragmentTransaction transaction, string tag) => transaction.Add(this, tag).Commit();
-
-        public void Show(FragmentManager manager, string tag) => Show(manager.BeginTransaction(), tag);
 
         public void Dismiss()
         {
@@ -431,15 +347,7 @@ namespace Android.App
                 FragmentManager?.Remove(this);
         }
 
-        public void DismissAllowingStateLoss() => Dismiss();
-
-        void IDialogInterface.Cancel() => Dialog?.Cancel();
-
         public virtual void OnDismiss(IDialogInterface dialog)
-        {
-        }
-
-        public virtual void OnCancel(IDialogInterface dialog)
         {
         }
 
@@ -447,8 +355,6 @@ namespace Android.App
         {
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
-            Dialog.SetCancelable(Cancelable);
-            Dialog.CancelEvent += (s, e) => OnCancel(Dialog);
             Dialog.DismissEvent += (s, e) =>
             {
                 OnDismiss(Dialog);
@@ -477,10 +383,6 @@ namespace Android.App
 
         public event EventHandler DismissEvent;
 
-        public event EventHandler CancelEvent;
-
-        public event EventHandler ShowEvent;
-
         public Context Context { get; }
 
         public Window Window { get; } = new Window();
@@ -499,19 +401,7 @@ namespace Android.App
 
         public void SetContentView(View view) => ContentView = view;
 
-        public void SetContentView(int layoutResId) => ContentView = Inflater.Inflate(Context, layoutResId, null, false);
-
         public void SetCancelable(bool flag) => IsCancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
-
-        public void SetTitle(string title) => TitleText = title;
-
-        public void SetTitle(int titleId) => TitleText = Context.GetString(titleId);
-
-        public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
 
         public virtual void Show()
         {
@@ -524,7 +414,6 @@ namespace Android.App
                 return;
             IsShowing = true;
             Device.Current.Dialogs.Add(this);
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Dismiss()
@@ -546,11 +435,8 @@ namespace Android.App
         {
             if (!IsShowing)
                 return;
-            CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
-
-        public void Hide() => Dismiss();
     }
 
     public class AlertDialog : Dialog
@@ -574,7 +460,7 @@ namespace Android.App
 
         public void SetMessage(string message) => Message = message;
 
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
+        internal void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
         {
             ButtonTexts[-whichButton - 1] = text;
             ButtonHandlers[-whichButton - 1] = handler;
@@ -629,23 +515,9 @@ namespace Android.App
 
             public Builder SetMessage(int messageId) => SetMessage(_context.GetString(messageId));
 
-            public Builder SetIcon(int iconId) => this;
-
             public Builder SetCancelable(bool cancelable)
             {
                 _dialog.SetCancelable(cancelable);
-                return this;
-            }
-
-            public Builder SetView(View view)
-            {
-                _dialog.SetContentView(view);
-                return this;
-            }
-
-            public Builder SetView(int layoutResId)
-            {
-                _dialog.SetContentView(layoutResId);
                 return this;
             }
 
@@ -661,35 +533,12 @@ namespace Android.App
 
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button((int)DialogButtonType.Neutral, _context.GetString(textId), handler);
 
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
             {
                 _dialog.Items = items;
                 _dialog.ItemsHandler = handler;
-                return this;
-            }
-
-            public Builder SetItems(int itemsId, EventHandler<DialogClickEventArgs> handler) => SetItems(_context.Resources.GetStringArray(itemsId), handler);
-
-            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
-            {
-                SetItems(items, handler);
                 _dialog.SingleChoice = true;
                 _dialog.CheckedItem = checkedItem;
-                return this;
-            }
-
-            public Builder SetSingleChoiceItems(int itemsId, int checkedItem, EventHandler<DialogClickEventArgs> handler) =>
-                SetSingleChoiceItems(_context.Resources.GetStringArray(itemsId), checkedItem, handler);
-
-            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener)
-            {
-                _dialog.DismissEvent += (s, e) => listener.OnDismiss(_dialog);
-                return this;
-            }
-
-            public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener)
-            {
-                _dialog.CancelEvent += (s, e) => listener.OnCancel(_dialog);
                 return this;
             }
 
@@ -709,30 +558,10 @@ namespace Android.App
         }
     }
 
-    public enum ProgressDialogStyle
-    {
-        Spinner = 0,
-        Horizontal = 1
-    }
-
     public class ProgressDialog : AlertDialog
     {
         public ProgressDialog(Context context) : base(context)
         {
-        }
-
-        public bool Indeterminate { get; set; }
-
-        public void SetProgressStyle(ProgressDialogStyle style)
-        {
-        }
-
-        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate = false, bool cancelable = false)
-        {
-            var dialog = new ProgressDialog(context) { TitleText = title, Message = message, Indeterminate = indeterminate };
-            dialog.SetCancelable(cancelable);
-            dialog.Show();
-            return dialog;
         }
     }
 }

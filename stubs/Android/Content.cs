@@ -18,13 +18,6 @@ namespace Android
             public const int Yes = 17039379;
             public const int No = 17039369;
         }
-
-        public static class Layout
-        {
-            public const int SimpleListItem1 = 17367043;
-            public const int SimpleSpinnerItem = 17367048;
-            public const int SimpleSpinnerDropDownItem = 17367049;
-        }
     }
 }
 
@@ -35,10 +28,6 @@ namespace Android.Content
         public const string InputMethodService = "input_method";
 
         public virtual Res.Resources Resources => Content.Res.Resources.Shared;
-
-        public Context ApplicationContext => App.Application.Context;
-
-        public OS.Looper MainLooper => OS.Looper.MainLooper;
 
         public string PackageName => Res.Resources.Manifest("package") ?? "app";
 
@@ -61,8 +50,7 @@ namespace Android.Content
         NoHistory = 0x40000000,
         ClearTop = 0x04000000,
         NewTask = 0x10000000,
-        ClearTask = 0x00008000,
-        SingleTop = 0x20000000
+        ClearTask = 0x00008000
     }
 
     public class ComponentName : Java.Lang.Object
@@ -73,16 +61,12 @@ namespace Android.Content
         }
 
         public Type Type { get; }
-
-        public string ClassName => Type.FullName;
     }
 
     public class Intent : Java.Lang.Object
     {
         public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionCall = "android.intent.action.CALL";
-
         public Intent()
         {
         }
@@ -112,18 +96,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
-        public Intent SetData(Net.Uri uri)
-        {
-            Data = uri;
-            return this;
-        }
-
         public override string ToString() => Component != null ? Component.Type.Name : $"{Action} {Data}";
     }
 
@@ -132,16 +104,6 @@ namespace Android.Content
         void Dismiss();
 
         void Cancel();
-    }
-
-    public interface IDialogInterfaceOnDismissListener
-    {
-        void OnDismiss(IDialogInterface dialog);
-    }
-
-    public interface IDialogInterfaceOnCancelListener
-    {
-        void OnCancel(IDialogInterface dialog);
     }
 
     public class DialogClickEventArgs : EventArgs
@@ -171,7 +133,6 @@ namespace Android.Content.Res
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density => 1;
     }
 
     /// <summary>One resource table for the whole app, following the configured locale.</summary>
@@ -192,13 +153,7 @@ namespace Android.Content.Res
 
         public string GetString(int id, params object[] formatArgs) => Host.Res.Format(GetString(id), formatArgs);
 
-        public string GetText(int id) => GetString(id);
-
         public string[] GetStringArray(int id) => Host.Res.Array(Name("Array", id));
-
-        public Graphics.Color GetColor(int id) => new Graphics.Color(Host.Res.Color(Name("Color", id)));
-
-        public int GetIdentifier(string name, string type, string package) => Host.Res.Id(char.ToUpperInvariant(type[0]) + type.Substring(1), name);
 
         internal static string Manifest(string attribute) => Host.Res.Manifest(attribute);
 
@@ -236,15 +191,7 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 0x80,
-        ScreenSize = 0x400,
-        KeyboardHidden = 0x20,
-        Locale = 0x4
-    }
-
-    public enum ScreenOrientation
-    {
-        Unspecified = -1,
-        Portrait = 1
+        ScreenSize = 0x400
     }
 
     [Flags]
@@ -271,7 +218,5 @@ namespace Android.Content.PM
             VersionName = Res.Resources.Manifest("versionName"),
             VersionCode = int.TryParse(Res.Resources.Manifest("versionCode"), out var code) ? code : 0
         };
-
-        public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (PackageInfoFlags)flags);
     }
 }

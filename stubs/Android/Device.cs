@@ -574,7 +574,7 @@ namespace Android.Host
                     foreach (var line in map.Map.Describe().Split('\n'))
                         sb.Append(pad).AppendLine(line);
                     break;
-                case AdapterView list when !(list is Spinner):
+                case AdapterView list:
                     RenderRows(sb, list.Rows.Rows, pad);
                     break;
                 case AutoCompleteTextView auto when auto.IsPopupShowing:
@@ -611,8 +611,6 @@ namespace Android.Host
         {
             if (view is TextView t)
                 return t.Text;
-            if (view is Spinner s)
-                return s.SelectedItemPosition >= 0 && s.SelectedItemPosition < s.Rows.Rows.Count ? string.Join(" ", Texts(s.Rows.Rows[s.SelectedItemPosition], true)) : "";
             var inner = view is ViewGroup g && !(view is AdapterView) ? g.Children.SelectMany(c => Texts(c, false)).ToList() : null;
             return inner?.Count > 0 ? string.Join(" ", inner) : null;
         }

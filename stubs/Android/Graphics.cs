@@ -16,38 +16,7 @@ namespace Android.Graphics
             _argb = argb;
         }
 
-        public Color(int r, int g, int b, int a = 255)
-        {
-            _argb = (a << 24) | (r << 16) | (g << 8) | b;
-        }
-
         public static Color Transparent => new Color(0);
-
-        public static Color Black => new Color(0, 0, 0);
-
-        public static Color White => new Color(255, 255, 255);
-
-        public static Color Red => new Color(255, 0, 0);
-
-        public static Color Green => new Color(0, 255, 0);
-
-        public static Color Blue => new Color(0, 0, 255);
-
-        public static Color Gray => new Color(128, 128, 128);
-
-        public byte A => (byte)(_argb >> 24);
-
-        public byte R => (byte)(_argb >> 16);
-
-        public byte G => (byte)(_argb >> 8);
-
-        public byte B => (byte)_argb;
-
-        public int ToArgb() => _argb;
-
-        public static Color Parse(string colorString) => new Color(Res.ParseColor(colorString));
-
-        public static implicit operator int(Color color) => color._argb;
 
         public override string ToString() => $"#{_argb:X8}";
     }
@@ -65,10 +34,6 @@ namespace Android.Graphics
         public int Height { get; }
 
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight);
-
-        public void Recycle()
-        {
-        }
     }
 
     /// <summary>Drawables are blank placeholders here: decoding gives a square bitmap.</summary>
@@ -88,20 +53,7 @@ namespace Android.Graphics.Drawables
     {
         public ColorDrawable(Color color)
         {
-            Color = color;
         }
-
-        public Color Color { get; }
-    }
-
-    public class BitmapDrawable : Drawable
-    {
-        public BitmapDrawable(Content.Res.Resources res, Bitmap bitmap)
-        {
-            Bitmap = bitmap;
-        }
-
-        public Bitmap Bitmap { get; }
     }
 }
 
@@ -125,12 +77,6 @@ namespace Android.Media
                 Completion?.Invoke(this, EventArgs.Empty);
             });
         }
-
-        public void Stop() => IsPlaying = false;
-
-        public void Release()
-        {
-        }
     }
 }
 
@@ -146,8 +92,6 @@ namespace Android.Net
         }
 
         public static Uri Parse(string uriString) => new Uri(uriString);
-
-        public string Scheme => _text.Contains(':') ? _text.Substring(0, _text.IndexOf(':')) : null;
 
         public override string ToString() => _text;
     }
@@ -181,10 +125,7 @@ namespace Android.Locations
     {
         public Location(string provider)
         {
-            Provider = provider;
         }
-
-        public string Provider { get; }
 
         public double Latitude { get; set; }
 

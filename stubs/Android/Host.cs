@@ -116,6 +116,7 @@ namespace Android.Host
         private static readonly Dictionary<string, XDocument> _files = new Dictionary<string, XDocument>();
         private static readonly Dictionary<string, Dictionary<string, XElement>> _values = new Dictionary<string, Dictionary<string, XElement>>();
         private static readonly Dictionary<string, int> _extraIds = new Dictionary<string, int>();
+        private static readonly Dictionary<string, Dictionary<int, string>> _names = new Dictionary<string, Dictionary<int, string>>();
 
         public static Assembly App
         {
@@ -156,9 +157,13 @@ namespace Android.Host
         {
             if (kind == "Id" && id == global::Android.Resource.Id.Home)
                 return "home";
-            var field = Fields(kind).FirstOrDefault(f => f.FieldType == typeof(int) && (int)f.GetValue(null) == id);
-            if (field != null)
-                return field.Name;
+            lock (_names)
+            {
+                if (!_names.TryGetValue(kind, out var names))
+                    _names[kind] = names = Fields(kind).Where(f => f.FieldType == typeof(int)).GroupBy(f => (int)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
+                if (names.TryGetValue(id, out var name))
+                    return name;
+            }
             lock (_extraIds)
                 return _extraIds.FirstOrDefault(p => p.Value == id && p.Key.StartsWith(kind + "/")).Key?.Substring(kind.Length + 1);
         }

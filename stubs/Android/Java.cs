@@ -45,7 +45,5 @@ namespace Java.IO
         }
 
         public string AbsolutePath { get; }
-
-        public string Path => AbsolutePath;
     }
 }

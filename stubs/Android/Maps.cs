@@ -80,17 +80,6 @@ namespace Android.Gms.Maps
         public static CameraUpdate ZoomIn() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom + 1, 0, 0));
 
         public static CameraUpdate ZoomOut() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom - 1, 0, 0));
-
-        public static CameraUpdate ZoomTo(float zoom) => new CameraUpdate(c => new CameraPosition(c.Target, zoom, 0, 0));
-
-        public static CameraUpdate NewCameraPosition(CameraPosition position) => new CameraUpdate(c => position);
-
-        /// <summary>Centres on the bounds, zoomed so that their larger side fits.</summary>
-        public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int padding) => new CameraUpdate(c =>
-        {
-            var span = Math.Max(bounds.Northeast.Latitude - bounds.Southwest.Latitude, bounds.Northeast.Longitude - bounds.Southwest.Longitude);
-            return new CameraPosition(bounds.Center, span <= 0 ? c.Zoom : (float)Math.Round(Math.Log2(360 / span), 1), 0, 0);
-        });
     }
 
     public class GoogleMap : Java.Lang.Object
@@ -101,8 +90,6 @@ namespace Android.Gms.Maps
 
         public event EventHandler<MapClickEventArgs> MapClick;
 
-        public event EventHandler<MarkerClickEventArgs> MarkerClick;
-
         public event EventHandler<MarkerDragEndEventArgs> MarkerDragEnd;
 
         public event EventHandler<MyLocationChangeEventArgs> MyLocationChange;
@@ -112,10 +99,6 @@ namespace Android.Gms.Maps
         public UiSettings UiSettings { get; } = new UiSettings();
 
         public bool BuildingsEnabled { get; set; }
-
-        public bool TrafficEnabled { get; set; }
-
-        public int MapType { get; set; }
 
         public bool MyLocationEnabled
         {
@@ -144,19 +127,9 @@ namespace Android.Gms.Maps
             return line;
         }
 
-        public void Clear()
-        {
-            Markers.Clear();
-            Lines.Clear();
-        }
-
         public void MoveCamera(CameraUpdate update) => CameraPosition = update.Apply(CameraPosition);
 
         public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
-
-        public void SetPadding(int left, int top, int right, int bottom)
-        {
-        }
 
         internal void Click(LatLng point) => MapClick?.Invoke(this, new MapClickEventArgs(point));
 
@@ -164,14 +137,6 @@ namespace Android.Gms.Maps
         {
             if (_myLocationEnabled)
                 MyLocationChange?.Invoke(this, new MyLocationChangeEventArgs(location));
-        }
-
-        internal void ClickMarker(Marker marker) => MarkerClick?.Invoke(this, new MarkerClickEventArgs(marker));
-
-        internal void DragMarker(Marker marker, LatLng to)
-        {
-            marker.Position = to;
-            MarkerDragEnd?.Invoke(this, new MarkerDragEndEventArgs(marker));
         }
 
         internal string Describe()
@@ -192,18 +157,6 @@ namespace Android.Gms.Maps
             }
 
             public LatLng Point { get; }
-        }
-
-        public class MarkerClickEventArgs : EventArgs
-        {
-            public MarkerClickEventArgs(Marker marker)
-            {
-                Marker = marker;
-            }
-
-            public Marker Marker { get; }
-
-            public bool Handled { get; set; }
         }
 
         public class MarkerDragEndEventArgs : EventArgs
@@ -245,36 +198,6 @@ namespace Android.Gms.Maps.Model
         public override string ToString() => string.Create(CultureInfo.InvariantCulture, $"{Latitude:0.#####},{Longitude:0.#####}");
     }
 
-    public class LatLngBounds : Java.Lang.Object
-    {
-        public LatLngBounds(LatLng southwest, LatLng northeast)
-        {
-            Southwest = southwest;
-            Northeast = northeast;
-        }
-
-        public LatLng Southwest { get; }
-
-        public LatLng Northeast { get; }
-
-        public LatLng Center => new LatLng((Southwest.Latitude + Northeast.Latitude) / 2, (Southwest.Longitude + Northeast.Longitude) / 2);
-
-        public class Builder : Java.Lang.Object
-        {
-            private readonly List<LatLng> _points = new List<LatLng>();
-
-            public Builder Include(LatLng point)
-            {
-                _points.Add(point);
-                return this;
-            }
-
-            public LatLngBounds Build() => new LatLngBounds(
-                new LatLng(_points.Min(p => p.Latitude), _points.Min(p => p.Longitude)),
-                new LatLng(_points.Max(p => p.Latitude), _points.Max(p => p.Longitude)));
-        }
-    }
-
     public class CameraPosition : Java.Lang.Object
     {
         public CameraPosition(LatLng target, float zoom, float tilt, float bearing)
@@ -286,8 +209,6 @@ namespace Android.Gms.Maps.Model
         public LatLng Target { get; }
 
         public float Zoom { get; }
-
-        public static CameraPosition FromLatLngZoom(LatLng target, float zoom) => new CameraPosition(target, zoom, 0, 0);
     }
 
     public class BitmapDescriptor : Java.Lang.Object
@@ -296,17 +217,7 @@ namespace Android.Gms.Maps.Model
 
     public static class BitmapDescriptorFactory
     {
-        public const float HueRed = 0;
-        public const float HueGreen = 120;
-        public const float HueBlue = 240;
-
         public static BitmapDescriptor FromBitmap(Graphics.Bitmap image) => new BitmapDescriptor();
-
-        public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor();
-
-        public static BitmapDescriptor DefaultMarker() => new BitmapDescriptor();
-
-        public static BitmapDescriptor DefaultMarker(float hue) => new BitmapDescriptor();
     }
 
     public class MarkerOptions : Java.Lang.Object
@@ -315,17 +226,11 @@ namespace Android.Gms.Maps.Model
 
         internal LatLng PositionValue { get; private set; }
 
-        internal bool IsDraggable { get; private set; }
-
-        internal bool IsVisible { get; private set; } = true;
-
         public MarkerOptions SetTitle(string title)
         {
             TitleText = title;
             return this;
         }
-
-        public MarkerOptions SetSnippet(string snippet) => this;
 
         public MarkerOptions SetPosition(LatLng position)
         {
@@ -333,23 +238,9 @@ namespace Android.Gms.Maps.Model
             return this;
         }
 
-        public MarkerOptions Draggable(bool draggable)
-        {
-            IsDraggable = draggable;
-            return this;
-        }
-
-        public MarkerOptions Visible(bool visible)
-        {
-            IsVisible = visible;
-            return this;
-        }
+        public MarkerOptions Draggable(bool draggable) => this;
 
         public MarkerOptions SetIcon(BitmapDescriptor icon) => this;
-
-        public MarkerOptions Anchor(float u, float v) => this;
-
-        public MarkerOptions SetRotation(float rotation) => this;
     }
 
     public class Marker : Java.Lang.Object
@@ -361,33 +252,16 @@ namespace Android.Gms.Maps.Model
             _map = map;
             Title = options.TitleText;
             Position = options.PositionValue;
-            Draggable = options.IsDraggable;
-            Visible = options.IsVisible;
+            Visible = true;
         }
 
-        public string Id => $"m{_map.Markers.IndexOf(this)}";
-
         public string Title { get; set; }
-
-        public string Snippet { get; set; }
 
         public LatLng Position { get; set; }
 
         public bool Visible { get; set; }
 
-        public bool Draggable { get; set; }
-
-        public float Rotation { get; set; }
-
-        public void SetIcon(BitmapDescriptor icon)
-        {
-        }
-
         public void ShowInfoWindow()
-        {
-        }
-
-        public void HideInfoWindow()
         {
         }
 
@@ -398,35 +272,11 @@ namespace Android.Gms.Maps.Model
     {
         internal readonly List<LatLng> PointList = new List<LatLng>();
 
-        internal int ColorValue { get; private set; }
-
-        internal float WidthValue { get; private set; }
-
-        public PolylineOptions Add(LatLng point)
-        {
-            PointList.Add(point);
-            return this;
-        }
-
         public PolylineOptions Add(params LatLng[] points)
         {
             PointList.AddRange(points);
             return this;
         }
-
-        public PolylineOptions InvokeColor(int color)
-        {
-            ColorValue = color;
-            return this;
-        }
-
-        public PolylineOptions InvokeWidth(float width)
-        {
-            WidthValue = width;
-            return this;
-        }
-
-        public PolylineOptions Geodesic(bool geodesic) => this;
     }
 
     public class Polyline : Java.Lang.Object
@@ -437,15 +287,9 @@ namespace Android.Gms.Maps.Model
         {
             _map = map;
             Points = options.PointList.ToList();
-            Color = options.ColorValue;
-            Width = options.WidthValue;
         }
 
         public IList<LatLng> Points { get; set; }
-
-        public int Color { get; set; }
-
-        public float Width { get; set; }
 
         public bool Visible { get; set; } = true;
 

@@ -1,6 +1,5 @@
 // Stands in for Android (Xamarin.Android): Android.OS — the UI thread's looper, handlers, bundles, build and storage.
 using System;
-using System.Threading.Tasks;
 using Android.Host;
 
 namespace Android.OS
@@ -18,18 +17,7 @@ namespace Android.OS
         public static class VERSION
         {
             public static string Sdk => "28";
-
-            public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
         }
-    }
-
-    public enum BuildVersionCodes
-    {
-        Lollipop = 21,
-        M = 23,
-        N = 24,
-        O = 26,
-        P = 28
     }
 
     public sealed class Looper : Java.Lang.Object
@@ -50,10 +38,6 @@ namespace Android.OS
     {
         private readonly Looper _looper;
 
-        public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper)
-        {
-        }
-
         public Handler(Looper looper)
         {
             _looper = looper;
@@ -62,12 +46,6 @@ namespace Android.OS
         public bool Post(Action action)
         {
             _looper.Thread.Enqueue(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => _looper.Thread.Enqueue(action));
             return true;
         }
     }

@@ -26,15 +26,4 @@ namespace Android.Runtime
             return args.Handled;
         }
     }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-    }
 }

@@ -37,56 +37,21 @@ namespace Android.Support.V7.App
 
         internal bool HomeAsUp { get; private set; }
 
-        public string Title
-        {
-            get => _activity.Title;
-            set => _activity.Title = value;
-        }
-
         public void SetTitle(int resId) => _activity.SetTitle(resId);
 
         public void Hide() => IsShowing = false;
 
-        public void Show() => IsShowing = true;
-
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
-
-        public void SetHomeButtonEnabled(bool enabled)
-        {
-        }
-
-        public void SetDisplayShowHomeEnabled(bool showHome)
-        {
-        }
     }
 
     public class ActionBarDrawerToggle : Java.Lang.Object, DrawerLayout.IDrawerListener
     {
-        private readonly Activity _activity;
-        private readonly DrawerLayout _drawerLayout;
-
         public ActionBarDrawerToggle(Activity activity, DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
         {
-            _activity = activity;
-            _drawerLayout = drawerLayout;
         }
-
-        public bool DrawerIndicatorEnabled { get; set; } = true;
 
         public void SyncState()
         {
-        }
-
-        public bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item?.ItemId != global::Android.Resource.Id.Home || !DrawerIndicatorEnabled)
-                return false;
-            var drawer = _drawerLayout.Drawers.FirstOrDefault();
-            if (_drawerLayout.IsDrawerOpen(drawer))
-                _drawerLayout.CloseDrawer(drawer);
-            else
-                _drawerLayout.OpenDrawer(drawer);
-            return true;
         }
 
         public virtual void OnDrawerOpened(View drawerView)
@@ -94,14 +59,6 @@ namespace Android.Support.V7.App
         }
 
         public virtual void OnDrawerClosed(View drawerView)
-        {
-        }
-
-        public virtual void OnDrawerSlide(View drawerView, float slideOffset)
-        {
-        }
-
-        public virtual void OnDrawerStateChanged(int newState)
         {
         }
     }
@@ -123,8 +80,6 @@ namespace Android.Support.V4.Widget
         {
         }
 
-        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
 
         internal IEnumerable<View> Drawers => Children.Skip(1);
@@ -133,15 +88,7 @@ namespace Android.Support.V4.Widget
 
         public void AddDrawerListener(IDrawerListener listener) => _listeners.Add(listener);
 
-        public void RemoveDrawerListener(IDrawerListener listener) => _listeners.Remove(listener);
-
         public bool IsDrawerOpen(View drawer) => _open.Contains(drawer);
-
-        public bool IsDrawerOpen(int gravity) => IsDrawerOpen(ByGravity(gravity));
-
-        public void OpenDrawer(int gravity) => OpenDrawer(ByGravity(gravity));
-
-        public void CloseDrawer(int gravity) => CloseDrawer(ByGravity(gravity));
 
         public void OpenDrawer(View drawer)
         {
@@ -149,7 +96,6 @@ namespace Android.Support.V4.Widget
                 return;
             foreach (var listener in _listeners.ToList())
                 listener.OnDrawerOpened(drawer);
-            DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawer));
         }
 
         public void CloseDrawer(View drawer)
@@ -167,31 +113,11 @@ namespace Android.Support.V4.Widget
                 CloseDrawer(drawer);
         }
 
-        private View ByGravity(int gravity)
-        {
-            var end = gravity == (int)GravityFlags.End || gravity == (int)GravityFlags.Right;
-            return Drawers.FirstOrDefault(d => (d.Gravity == "end" || d.Gravity == "right") == end);
-        }
-
         public interface IDrawerListener
         {
             void OnDrawerOpened(View drawerView);
 
             void OnDrawerClosed(View drawerView);
-
-            void OnDrawerSlide(View drawerView, float slideOffset);
-
-            void OnDrawerStateChanged(int newState);
-        }
-
-        public class DrawerOpenedEventArgs : EventArgs
-        {
-            public DrawerOpenedEventArgs(View drawerView)
-            {
-                DrawerView = drawerView;
-            }
-
-            public View DrawerView { get; }
         }
 
         public class DrawerClosedEventArgs : EventArgs
@@ -210,9 +136,7 @@ namespace Android.Support.V4.Content
 {
     public static class ContextCompat
     {
-        public static int GetColor(Context context, int id) => context.Resources.GetColor(id);
-
-        public static Graphics.Drawables.Drawable GetDrawable(Context context, int id) => new Graphics.Drawables.Drawable();
+        public static int GetColor(Context context, int id) => Res.Color(Res.Name("Color", id));
     }
 
     public static class IntentCompat
@@ -243,28 +167,20 @@ namespace Android.Support.Design.Widget
 
         public IMenu Menu => _menu;
 
-        public int HeaderCount => _headers.Count;
-
         internal IReadOnlyList<View> Headers => _headers;
 
         internal IEnumerable<Views.MenuItem> Items => _menu.Items.Where(i => i.IsVisible);
 
         public View GetHeaderView(int index) => index < _headers.Count ? _headers[index] : null;
 
-        public View InflateHeaderView(int layoutRes)
+        internal View InflateHeaderView(int layoutRes)
         {
             var header = Inflater.Inflate(Context, layoutRes, null, false);
             _headers.Add(header);
             return header;
         }
 
-        public void InflateMenu(int menuRes) => _menu.Load(menuRes);
-
-        public void SetCheckedItem(int id)
-        {
-            foreach (var item in _menu.Items)
-                item.SetChecked(item.ItemId == id);
-        }
+        internal void InflateMenu(int menuRes) => _menu.Load(menuRes);
 
         internal void Select(IMenuItem item) => NavigationItemSelected?.Invoke(this, new NavigationItemSelectedEventArgs(true, item));
 
@@ -290,28 +206,6 @@ namespace Android.Support.Design.Widget
             public bool Handled { get; set; }
 
             public IMenuItem MenuItem { get; }
-        }
-    }
-
-    public class TextInputLayout : LinearLayout
-    {
-        public TextInputLayout(Context context) : base(context)
-        {
-        }
-
-        public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public class FloatingActionButton : ImageButton
-    {
-        public FloatingActionButton(Context context) : base(context)
-        {
-        }
-
-        public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
         }
     }
 }

@@ -29,24 +29,6 @@ namespace Android.Views
         NoTitle = 1
     }
 
-    [Flags]
-    public enum SoftInput
-    {
-        StateHidden = 2,
-        AdjustResize = 16,
-        AdjustPan = 32
-    }
-
-    [Flags]
-    public enum GravityFlags
-    {
-        Center = 17,
-        Left = 3,
-        Right = 5,
-        Start = 8388611,
-        End = 8388613
-    }
-
     public class KeyEvent : Java.Lang.Object
     {
     }
@@ -79,15 +61,9 @@ namespace Android.Views
 
         public ViewGroup Parent { get; internal set; }
 
-        public Java.Lang.Object Tag { get; set; }
-
-        public bool Focusable { get; set; } = true;
-
         public bool IsFocused => Device.Current?.Focus == this;
 
         public OS.IBinder WindowToken => null;
-
-        internal string Gravity { get; private set; }
 
         public ViewStates Visibility
         {
@@ -120,23 +96,7 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus()
-        {
-            if (IsFocused)
-                Device.Current.Focus = null;
-        }
-
-        public void SetBackgroundColor(Graphics.Color color)
-        {
-        }
-
-        public void SetBackgroundResource(int resId)
-        {
-        }
-
         public T FindViewById<T>(int id) where T : View => (T)Find(id);
-
-        public View FindViewById(int id) => Find(id);
 
         internal virtual View Find(int id) => Id == id ? this : null;
 
@@ -149,7 +109,6 @@ namespace Android.Views
         internal virtual void ApplyXml(XElement e)
         {
             SetId(Inflater.Attr(e, "id"));
-            Gravity = Inflater.Attr(e, "layout_gravity");
             Visibility = Inflater.Attr(e, "visibility") switch { "gone" => ViewStates.Gone, "invisible" => ViewStates.Invisible, _ => ViewStates.Visible };
             Enabled = Inflater.Attr(e, "enabled") != "false";
         }
@@ -199,11 +158,7 @@ namespace Android.Views
         {
         }
 
-        public int ChildCount => _children.Count;
-
         internal IReadOnlyList<View> Children => _children;
-
-        public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
 
         public virtual void AddView(View child) => AddView(child, -1);
 
@@ -221,12 +176,6 @@ namespace Android.Views
                 child.Parent = null;
                 child.Detach();
             }
-        }
-
-        public virtual void RemoveAllViews()
-        {
-            foreach (var child in _children.ToList())
-                RemoveView(child);
         }
 
         internal override View Find(int id) => base.Find(id) ?? _children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);
@@ -263,30 +212,16 @@ namespace Android.Views
 
         bool IsChecked { get; }
 
-        bool IsEnabled { get; }
-
         IMenuItem SetTitle(string title);
-
-        IMenuItem SetTitle(int titleRes);
 
         IMenuItem SetVisible(bool visible);
 
         IMenuItem SetChecked(bool isChecked);
-
-        IMenuItem SetEnabled(bool enabled);
     }
 
     public interface IMenu
     {
-        int Size();
-
-        IMenuItem GetItem(int index);
-
         IMenuItem FindItem(int id);
-
-        IMenuItem Add(string title);
-
-        void Clear();
     }
 
     internal class MenuItem : Java.Lang.Object, IMenuItem
@@ -305,15 +240,11 @@ namespace Android.Views
 
         public bool IsChecked { get; private set; }
 
-        public bool IsEnabled { get; private set; } = true;
-
         public IMenuItem SetTitle(string title)
         {
             Title = title;
             return this;
         }
-
-        public IMenuItem SetTitle(int titleRes) => SetTitle(Content.Res.Resources.Shared.GetString(titleRes));
 
         public IMenuItem SetVisible(bool visible)
         {
@@ -327,12 +258,6 @@ namespace Android.Views
             return this;
         }
 
-        public IMenuItem SetEnabled(bool enabled)
-        {
-            IsEnabled = enabled;
-            return this;
-        }
-
         public override string ToString() => $"{Res.Name("Id", ItemId)} \"{Title}\"";
     }
 
@@ -340,20 +265,7 @@ namespace Android.Views
     {
         internal readonly List<MenuItem> Items = new List<MenuItem>();
 
-        public int Size() => Items.Count;
-
-        public IMenuItem GetItem(int index) => Items[index];
-
         public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
-
-        public IMenuItem Add(string title)
-        {
-            var item = new MenuItem(0, title);
-            Items.Add(item);
-            return item;
-        }
-
-        public void Clear() => Items.Clear();
 
         /// <summary>Adds the items of a menu resource; groups and sub-menus are flattened.</summary>
         internal void Load(int menuRes)
@@ -375,10 +287,6 @@ namespace Android.Views
     public class WindowManagerLayoutParams : Java.Lang.Object
     {
         public int WindowAnimations { get; set; }
-
-        public int Width { get; set; }
-
-        public int Height { get; set; }
     }
 
     public class Window : Java.Lang.Object
@@ -389,25 +297,9 @@ namespace Android.Views
         {
         }
 
-        public void AddFlags(WindowManagerFlags flags)
-        {
-        }
-
-        public void ClearFlags(WindowManagerFlags flags)
-        {
-        }
-
         public bool RequestFeature(WindowFeatures feature) => true;
 
         public void SetBackgroundDrawable(Graphics.Drawables.Drawable drawable)
-        {
-        }
-
-        public void SetSoftInputMode(SoftInput mode)
-        {
-        }
-
-        public void SetLayout(int width, int height)
         {
         }
     }
@@ -419,12 +311,6 @@ namespace Android.Views.InputMethods
     {
         None = 0,
         ImplicitOnly = 1
-    }
-
-    public enum ShowFlags
-    {
-        Implicit = 1,
-        Forced = 2
     }
 
     public enum ImeAction
@@ -442,7 +328,5 @@ namespace Android.Views.InputMethods
     public class InputMethodManager : Java.Lang.Object
     {
         public bool HideSoftInputFromWindow(OS.IBinder windowToken, HideSoftInputFlags flags) => true;
-
-        public bool ShowSoftInput(View view, ShowFlags flags) => true;
     }
 }

@@ -33,32 +33,9 @@ namespace Android.Widget
         }
     }
 
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
-        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
-        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
     public class TextView : View
     {
         private string _text = "";
-        private IOnEditorActionListener _editorActionListener;
 
         public TextView(Context context) : base(context)
         {
@@ -87,18 +64,13 @@ namespace Android.Widget
 
         public string Hint { get; set; }
 
-        public void SetText(int resId) => Text = Context.GetString(resId);
-
         public void SetTextColor(Graphics.Color color)
         {
         }
 
         public void SetOnEditorActionListener(IOnEditorActionListener listener)
         {
-            _editorActionListener = listener;
         }
-
-        internal bool EditorAction(ImeAction action) => _editorActionListener?.OnEditorAction(this, action, null) ?? false;
 
         internal override void ApplyXml(XElement e)
         {
@@ -123,11 +95,9 @@ namespace Android.Widget
         {
         }
 
-        public int SelectionStart { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = index;
-
-        public void SetSelection(int start, int stop) => SelectionStart = start;
+        public void SetSelection(int index)
+        {
+        }
     }
 
     public class Button : TextView
@@ -215,17 +185,6 @@ namespace Android.Widget
         }
     }
 
-    public class Switch : CompoundButton
-    {
-        public Switch(Context context) : base(context)
-        {
-        }
-
-        public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
     public class ImageView : View
     {
         public ImageView(Context context) : base(context)
@@ -237,14 +196,6 @@ namespace Android.Widget
         }
 
         public void SetImageResource(int resId)
-        {
-        }
-
-        public void SetImageBitmap(Graphics.Bitmap bitmap)
-        {
-        }
-
-        public void SetImageDrawable(Graphics.Drawables.Drawable drawable)
         {
         }
     }
@@ -272,8 +223,6 @@ namespace Android.Widget
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public bool Indeterminate { get; set; }
 
         public int Max
         {
@@ -366,19 +315,11 @@ namespace Android.Widget
     {
     }
 
-    public interface ISpinnerAdapter : IAdapter
-    {
-    }
-
-    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
     {
         private readonly List<Database.DataSetObserver> _observers = new List<Database.DataSetObserver>();
 
         public abstract int Count { get; }
-
-        public bool IsEmpty => Count == 0;
-
-        public virtual bool HasStableIds => false;
 
         public abstract Java.Lang.Object GetItem(int position);
 
@@ -395,12 +336,6 @@ namespace Android.Widget
             foreach (var observer in _observers.ToList())
                 observer.OnChanged();
         }
-
-        public virtual void NotifyDataSetInvalidated()
-        {
-            foreach (var observer in _observers.ToList())
-                observer.OnInvalidated();
-        }
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -408,57 +343,6 @@ namespace Android.Widget
         public abstract T this[int position] { get; }
 
         public override Java.Lang.Object GetItem(int position) => null;
-    }
-
-    /// <summary>Rows of one text each, from a list of items (their ToString).</summary>
-    public class ArrayAdapter<T> : BaseAdapter<T>
-    {
-        private readonly List<T> _items;
-        private readonly int _resource;
-
-        public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects)
-        {
-            Context = context;
-            _resource = textViewResourceId;
-            _items = objects.ToList();
-        }
-
-        public ArrayAdapter(Context context, int textViewResourceId, T[] objects) : this(context, textViewResourceId, (IList<T>)objects)
-        {
-        }
-
-        public Context Context { get; }
-
-        public override int Count => _items.Count;
-
-        public override T this[int position] => _items[position];
-
-        public override long GetItemId(int position) => position;
-
-        public void Add(T item)
-        {
-            _items.Add(item);
-            NotifyDataSetChanged();
-        }
-
-        public void Clear()
-        {
-            _items.Clear();
-            NotifyDataSetChanged();
-        }
-
-        public void SetDropDownViewResource(int resource)
-        {
-        }
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            var view = convertView as TextView
-                ?? (_resource >> 24 != 1 ? Inflater.Inflate(Context, _resource, null, false) as TextView : null)
-                ?? new TextView(Context);
-            view.Text = _items[position]?.ToString();
-            return view;
-        }
     }
 
     /// <summary>Row views of an adapter, built again when the adapter reports a change.</summary>
@@ -508,8 +392,6 @@ namespace Android.Widget
             _dirty = true;
             Changed?.Invoke();
         }
-
-        public override void OnInvalidated() => OnChanged();
     }
 
     public class AdapterView : ViewGroup
@@ -526,16 +408,6 @@ namespace Android.Widget
         }
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
-
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public int SelectedItemPosition { get; private set; } = -1;
-
-        public void SetSelection(int position)
-        {
-            SelectedItemPosition = position;
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
-        }
 
         internal virtual void Pick(int position)
         {
@@ -568,13 +440,6 @@ namespace Android.Widget
 
             public long Id { get; }
         }
-
-        public class ItemSelectedEventArgs : ItemClickEventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
-            {
-            }
-        }
     }
 
     public class ListView : AdapterView
@@ -592,25 +457,6 @@ namespace Android.Widget
             get => Rows.Adapter;
             set => Rows.Adapter = value;
         }
-    }
-
-    public class Spinner : AdapterView
-    {
-        public Spinner(Context context) : base(context)
-        {
-        }
-
-        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ISpinnerAdapter Adapter
-        {
-            get => (ISpinnerAdapter)Rows.Adapter;
-            set => Rows.Adapter = (IListAdapter)value;
-        }
-
-        internal override void Pick(int position) => SetSelection(position);
     }
 
     /// <summary>A text box whose adapter's rows drop down under it once the user has typed.</summary>
@@ -686,10 +532,6 @@ namespace Android.Database
     public abstract class DataSetObserver : Java.Lang.Object
     {
         public virtual void OnChanged()
-        {
-        }
-
-        public virtual void OnInvalidated()
         {
         }
     }
