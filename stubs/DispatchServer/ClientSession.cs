@@ -139,6 +139,11 @@ namespace DispatchServer
             }
         }
 
+        internal void Close()
+        {
+            _socket.Abort();
+        }
+
         internal void Send(string json)
         {
             lock (_sendLock)

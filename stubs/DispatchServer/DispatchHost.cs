@@ -96,6 +96,10 @@ namespace DispatchServer
         {
             _listener?.Stop();
             _httpServer?.Stop();
+            foreach (var session in Sessions.Keys)
+            {
+                session.Close();
+            }
             _listener = null;
             _httpServer = null;
         }
