@@ -37,7 +37,6 @@ namespace DispatchServer
         public const int TechnicalServicePort = 80;
 
         private readonly TextWriter _output;
-        private readonly string _storeVersion;
         private readonly Random _random = new Random();
         private TcpListener _listener;
         private HttpServer _httpServer;
@@ -59,8 +58,11 @@ namespace DispatchServer
         public DispatchHost(TextWriter output, string storeVersion = null)
         {
             _output = output;
-            _storeVersion = storeVersion;
+            StoreVersion = storeVersion;
         }
+
+        /// <summary>The app version the store offers; null means the app's own.</summary>
+        public string StoreVersion { get; set; }
 
         public void Start()
         {
@@ -149,7 +151,7 @@ namespace DispatchServer
                     break;
                 case "/TechnicalService.svc/PlayMarketAppVersion":
                     var request = Json.Deserialize<PlayMarketAppVersionRequest>(body) ?? new PlayMarketAppVersionRequest();
-                    var storeVersion = _storeVersion ?? request.MyAppVersion;
+                    var storeVersion = StoreVersion ?? request.MyAppVersion;
                     Version store, mine;
                     var response = new PlayMarketAppVersionResponse
                     {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DispatchServer;
 using Tests.Server;
 using Xunit;
 
@@ -47,6 +46,8 @@ namespace Tests.AndroidApp
             {
                 if (stopped)
                     _server.Host.Start();
+                // The app in this process lost its connection too: it reconnects within 5 s.
+                System.Threading.Thread.Sleep(6000);
             }
         }
 
@@ -172,19 +173,16 @@ namespace Tests.AndroidApp
         [Fact]
         public void UpdateCheck_NewerStoreVersion_OffersTheStorePage()
         {
-            _server.Host.Stop();
-            var log = new StringWriter();
+            _server.Host.StoreVersion = "99.0";
             try
             {
-                using (var store = new DispatchHost(TextWriter.Synchronized(log), "99.0"))
                 using (var device = new DeviceProcess(NewFolder()))
                 {
-                    store.Start();
                     device.WaitFor("phoneNumber:");
                     device.Run("type phoneNumber 79004000007");
                     device.Run("tap enterButton");
                     device.WaitFor("== LoginSmsActivationActivity");
-                    device.Run("type smsCode " + Regex.Match(log.ToString(), @"SMS to \+79004000007: (\d+)").Groups[1].Value);
+                    device.Run("type smsCode " + _server.SmsCode("+79004000007"));
                     device.Run("tap enterButton");
                     device.WaitFor("== SetAddressActivity");
                     device.Run("back");
@@ -195,7 +193,7 @@ namespace Tests.AndroidApp
             }
             finally
             {
-                _server.Host.Start();
+                _server.Host.StoreVersion = null;
             }
         }
     }
