@@ -50,7 +50,7 @@ namespace MobileApp.Client.Core.Extensions
                 };
             }
 
-            // Any type that matches none of the checks above gives Unknown with an empty name, so
+            // Any type that matches none of the checks above gives None with an empty name, so
             // callers never get null.
             return new MapObjectName
             {

@@ -102,7 +102,7 @@ namespace MobileApp.Client.Core.StateProvider
 
             _serverProxy.FromServer.OrderStatusChanged.Listen(this, response =>
                 {
-                    // Only a status change with delete type Died updates the order; every other
+                    // Only a status change with delete type None updates the order; every other
                     // delete type in this event is dropped.
                     if (response.DeleteType == OrderDeleteTypeEnum.None)
                     {
