@@ -21,7 +21,7 @@ namespace MobileApp.Client.Core.Server
     {
         public static string GetErrorDescription(this ClientResponseError error)
         {
-            // None maps to an empty string, so a result built from it has HasError false.
+            // Ok maps to an empty string, so a result built from it has HasError false.
             return error == ClientResponseError.Ok? "" : error.ToString();
         }
     }

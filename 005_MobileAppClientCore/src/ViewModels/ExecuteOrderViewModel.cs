@@ -167,7 +167,7 @@ namespace MobileApp.Client.Core.ViewModels
 
             if (status == OrderStatusEnum.WaitingCustomer)
             {
-                // Reuses an existing token source so a repeated DriverWaiting status shares the
+                // Reuses an existing token source so a repeated WaitingCustomer status shares the
                 // pending prompt's token.
                 _cancellation = _cancellation ?? new CancellationTokenSource();
                 try
@@ -184,7 +184,7 @@ namespace MobileApp.Client.Core.ViewModels
                 _cancellation = null;
             }
 
-            // Relies on enum ordering: any status after DriverWaiting dismisses an open waiting
+            // Relies on enum ordering: any status after WaitingCustomer dismisses an open waiting
             // prompt.
             if (status > OrderStatusEnum.WaitingCustomer)
             {
