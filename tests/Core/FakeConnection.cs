@@ -19,11 +19,6 @@ namespace Tests.Core
         public event Action<IConnectionState, ConnectionState> Recconect;
         public event Action<IConnectionToServer, string> Message;
 
-        public FakeConnection()
-        {
-            UiThread.Instance = UiThread.Instance ?? this;
-        }
-
         public void Receive(object message) => Message?.Invoke(this, Json.Serialize(message));
 
         public Task<bool> SendAsync<T>(T data)

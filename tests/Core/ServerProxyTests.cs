@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using MobileApp.Client.Core;
 using JsonSerializer;
 using MobileApp.Client.Core.Server;
 using MobileApp.Client.Core.StateProvider.Server;
@@ -11,15 +13,20 @@ using Xunit;
 
 namespace Tests.Core
 {
-    public class ServerProxyTests
+    public class ServerProxyTests : IDisposable
     {
         private readonly FakeConnection _connection = new FakeConnection();
+        private readonly IUiThread _appUiThread = UiThread.Instance;
         private readonly ServerProxy _proxy;
 
         public ServerProxyTests()
         {
+            // Server events reach their listeners at once, whether or not the app runs in this process.
+            UiThread.Instance = _connection;
             _proxy = new ServerProxy(_connection, new MessageBusServerStateProvider(new MessageBus()));
         }
+
+        public void Dispose() => UiThread.Instance = _appUiThread;
 
         private ClientRequestBase<T> SentRequest<T>(int index) where T : IRequest
             => Json.Deserialize<ClientRequestBase<T>>(_connection.Sent[index]);
