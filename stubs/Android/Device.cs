@@ -95,6 +95,8 @@ namespace Android.Host
                 OS.Looper.MainLooper = new OS.Looper(device.Ui);
                 Java.Util.Locale.Default = new Java.Util.Locale(language);
                 Content.Res.Resources.Shared.Configuration.Locale = Java.Util.Locale.Default;
+                // As on Android, .NET's culture follows the device's language, not the host's.
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(language);
                 device._launcher = FindLauncher();
                 Res.App = device._launcher.Assembly;
                 Current = device;

@@ -109,8 +109,8 @@ namespace Tests.AndroidApp
             device.WaitFor("phoneNumber:");
             device.Run("tap buttonChangeLanguage");
             device.Run("pick 2");
-            var screen = device.WaitFor("buttonChangeLanguage: \"EN\"");
-            Assert.Contains("enterButton: \"Sign in\"", screen);
+            var screen = device.WaitFor("enterButton: \"Sign in\"");
+            Assert.Contains("buttonChangeLanguage: \"EN\"", screen);
             device = AppDevice.Start();
             device.WaitFor("enterButton: \"Sign in\"");
             device.Run("tap buttonChangeLanguage");
@@ -124,8 +124,8 @@ namespace Tests.AndroidApp
             var device = AppDevice.LogIn(_server, "79004000004");
             device.Run("back");
             device.WaitFor("== MainActivity");
-            var screen = device.Run("menu home");
-            Assert.Contains("textPhoneNumber: \"+79004000004\"", screen);
+            device.Run("menu home");
+            var screen = device.WaitFor("textPhoneNumber: \"+79004000004\"");
             Assert.Contains("Мои заказы", screen);
             device.Run("menu call_to_dispatcher");
             screen = device.WaitFor("+74950000002");
@@ -157,8 +157,8 @@ namespace Tests.AndroidApp
             var device = AppDevice.LogIn(_server, "79004000006");
             device.Run("back");
             device.WaitFor("== MainActivity");
-            var screen = device.Run("menu action_settings");
-            Assert.Contains("Детское кресло [ ]", screen);
+            device.Run("menu action_settings");
+            var screen = device.WaitFor("Детское кресло [ ]");
             Assert.Contains("Кондиционер [ ]", screen);
             device.Run("tap chechbox 2");
             device.WaitFor("Детское кресло [x]");

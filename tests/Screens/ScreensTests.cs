@@ -97,10 +97,14 @@ namespace Tests.Screens
             var device = MainScreen("79005000001");
             Assert.Contains("btnCreateOrder: \"Создать\" (disabled)", device.Screen);
             SetPoints(device);
-            var econom = Cost(device.Screen, "cvPreCost");
-            device.Run("pick lvTaxiTypes 2");
-            var comfort = Cost(device.WaitFor("Комфорт [x]"), "cvPreCost");
+            // The server's estimate for the straight line between the two points, per taxi type.
+            var km = new WorldPoint(37.9915, 55.996).DistanceInKm(new WorldPoint(38.029, 56.021));
+            var econom = Town.Cost(Town.TaxiTypes[0].TariffInfo, km);
+            var comfort = Town.Cost(Town.TaxiTypes[1].TariffInfo, km);
             Assert.NotEqual(econom, comfort);
+            device.WaitFor($"cvPreCost: \"{econom} ₽\"");
+            device.Run("pick lvTaxiTypes 2");
+            device.WaitFor($"cvPreCost: \"{comfort} ₽\"");
             device.Run("tap chechbox 2");
             device.Run("tap btnNotes");
             device.Run("type editTextNotes Подъезд 2");
@@ -177,7 +181,8 @@ namespace Tests.Screens
         public void CancelOrder_AsksFirst_ThenCancelsOnServerAndCloses()
         {
             var (device, id) = OrderScreen("79005000004");
-            Assert.Contains("Вы действительно хотите отменить данный заказ ?", device.Run("tap btnCancelOrder"));
+            device.Run("tap btnCancelOrder");
+            device.WaitFor("Вы действительно хотите отменить данный заказ ?");
             device.Run("dialog no");
             Assert.Null(_server.WaitPrinted($"Order {id} cancelled by the client", 500));
             device.Run("tap btnCancelOrder");
@@ -186,7 +191,8 @@ namespace Tests.Screens
             Assert.NotNull(_server.WaitPrinted($"Order {id} cancelled by the client"));
             device.Run("dialog ok");
             device.WaitFor("== MainActivity");
-            Assert.Contains("my_orders_active \"Мои заказы\"\n", device.Run("menu home"));
+            device.Run("menu home");
+            device.WaitFor("my_orders_active \"Мои заказы\"\n");
         }
 
         [Fact]
@@ -215,7 +221,7 @@ namespace Tests.Screens
             var list = device.WaitFor("2. Ищем для вас");
             Assert.Contains("1. Принять заказ.", list);
             device.Run("pick lvOrders 1");
-            Assert.Contains("textStatus: \"Принять заказ.\"", device.WaitFor("== ExecuteOrderActivity"));
+            device.WaitFor("textStatus: \"Принять заказ.\"");
         }
 
         [Fact]
@@ -244,15 +250,15 @@ namespace Tests.Screens
         {
             var device = MainScreen("79005000008");
             device.Run("menu user_data");
-            var screen = device.WaitFor("== UserDataActivity");
-            Assert.Contains("textPhoneNumber: \"+79005000008\"", screen);
+            var screen = device.WaitFor("textPhoneNumber: \"+79005000008\"");
             Assert.Contains("btnSave: \"Сохранить\" (disabled)", screen);
             device.Run("type editName Анна");
             Assert.Contains("btnSave: \"Сохранить\"\n", device.Screen + "\n");
             device.Run("tap btnSave");
             device.WaitFor("== MainActivity");
 
-            Assert.Contains("textName: \"Анна\"", device.Run("menu home"));
+            device.Run("menu home");
+            device.WaitFor("textName: \"Анна\"");
             var data = device.OnUi(() => AppCore.GetService<IServerProxy>().GetUserData()).GetAwaiter().GetResult();
             Assert.Equal("Анна", data.Result.ClientData.Name);
         }
