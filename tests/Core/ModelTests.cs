@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using MobileApp.Client.Core;
 using MobileApp.Client.Core.Services;
@@ -70,16 +71,17 @@ namespace Tests.Core
         {
             var connection = new FakeConnection();
             // The server's route: a straight line north, a point about every 55 m.
-            connection.Responder = json =>
+            Func<string, object> route = json =>
             {
                 var request = Json.Deserialize<ClientRequestBase<ClientGetRoutePointsRequest>>(json);
                 var points = Enumerable.Range(0, 10).Select(i => new WorldPoint(37.0, 55.0 + i * 0.0005)).ToList();
-                return Json.Serialize(new ClientResponseBase<ClientGetRoutePointsResponse>
+                return new ClientResponseBase<ClientGetRoutePointsResponse>
                 {
                     Id = request.Id, Operation = ClientOperation.GetRoutePoints,
                     Data = new ClientGetRoutePointsResponse { RoutePoints = points }
-                });
+                };
             };
+            connection.Responder = json => Json.Serialize(route(json));
             var trekker = new RoadTrekker(new ServerProxy(connection, new MessageBusServerStateProvider(new MessageBus())));
             trekker.SetPointTo(new WorldPoint(37.0, 55.0045));
             trekker.UpdateFromPoint(new WorldPoint(37.0, 55.0));
@@ -93,6 +95,14 @@ namespace Tests.Core
             Assert.True(trekker.Route.Count < 10);
             Assert.True(trekker.Route.Skip(1).All(p => p.Latitude > 55.002));
             Assert.Equal(whole - 0.2235, trekker.Distance, 2);
+
+            // A route that arrives after the target has changed is dropped.
+            connection.Responder = null;
+            trekker.SetPointTo(new WorldPoint(37.1, 55.1));
+            trekker.UpdateFromPoint(rider);
+            trekker.SetPointTo(new WorldPoint(37.2, 55.2));
+            connection.Receive(route(connection.Sent.Last()));
+            Assert.Empty(trekker.Route);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using MobileApp.Client.Core;
 using JsonSerializer;
 using MobileApp.Client.Core.Server;
@@ -63,6 +64,17 @@ namespace Tests.Core
             Assert.True(task.Result.HasError);
             Assert.Equal("WrongSmsCode", task.Result.ErrorMessage);
             Assert.Equal(ClientResponseError.WrongSmsCode, task.Result.Error);
+        }
+
+        [Fact]
+        public void CancelledRequest_CompletesWithAnError()
+        {
+            var cancellation = new CancellationTokenSource();
+            var search = _proxy.SearchAddress("Lenina", cancellation.Token);
+            Assert.False(search.IsCompleted);
+            cancellation.Cancel();
+            Assert.True(search.IsCompleted);
+            Assert.True(search.Result.HasError);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using DispatchServer;
 using MobileApp.Client.Core;
 using MobileApp.Client.Core.Server;
 using MobileApp.Client.Core.StateProvider;
+using MobileApp.Client.Shared;
 using Model;
 using Tests.AndroidApp;
 using Tests.Server;
@@ -79,6 +80,16 @@ namespace Tests.Screens
             var device = MainScreen(phone);
             SetPoints(device);
             return (device, CreateOrder(device, phone));
+        }
+
+        private static void Disconnect(Device device)
+        {
+            device.OnUi(() => { ((ConnectionToServer)AppCore.GetService<IConnectionToServer>()).Disconnect(); return 0; });
+        }
+
+        private static void Reconnect(Device device)
+        {
+            Assert.True(device.OnUi(() => AppCore.GetService<IConnectionToServer>().Connect("taxi-server.example:17005")).Wait(5000));
         }
 
         private static decimal Number(string text)
@@ -185,6 +196,17 @@ namespace Tests.Screens
             device.WaitFor("Вы действительно хотите отменить данный заказ ?");
             device.Run("dialog no");
             Assert.Null(_server.WaitPrinted($"Order {id} cancelled by the client", 500));
+
+            // With the connection dropped the cancel fails: the order and its screen stay.
+            Disconnect(device);
+            device.Run("tap btnCancelOrder");
+            device.Run("dialog yes");
+            device.WaitFor("LostConnection");
+            device.Run("dialog ok");
+            Assert.Contains("== ExecuteOrderActivity", device.Screen);
+            Assert.Single(device.OnUi(() => AppCore.GetService<IWorkflowStateProvider>().MyCurrentOrders));
+            Reconnect(device);
+
             device.Run("tap btnCancelOrder");
             device.Run("dialog yes");
             device.WaitFor("Заказ был отменен");
@@ -254,6 +276,14 @@ namespace Tests.Screens
             Assert.Contains("btnSave: \"Сохранить\" (disabled)", screen);
             device.Run("type editName Анна");
             Assert.Contains("btnSave: \"Сохранить\"\n", device.Screen + "\n");
+
+            // A save that cannot reach the server keeps the old name, so Save can be tried again.
+            Disconnect(device);
+            device.Run("tap btnSave");
+            Assert.NotEqual("Анна", device.OnUi(() => AppCore.GetService<IWorkflowStateProvider>().UserData.GetCurrentOrDefault().Name));
+            Assert.Contains("== UserDataActivity", device.Screen);
+            Reconnect(device);
+
             device.Run("tap btnSave");
             device.WaitFor("== MainActivity");
 

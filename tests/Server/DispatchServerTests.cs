@@ -38,6 +38,7 @@ namespace Tests.Server
         private readonly string _phone = "+7900555" + Interlocked.Increment(ref _lastPhone).ToString("D4");
         private readonly List<Action> _cleanup = new List<Action>();
         private readonly List<string> _messages = new List<string>();
+        private ConnectionToServer _connection;
         private ServerProxy _proxy;
         private WorkflowStateProvider _workflow;
 
@@ -55,7 +56,7 @@ namespace Tests.Server
         {
             var cache = new SQLiteSimpleCache(new SQLiteConnectionString(_database, storeDateTimeAsTicks: true), Json.Instance);
             var storage = new Storage(cache);
-            var connection = new ConnectionToServer(storage);
+            var connection = _connection = new ConnectionToServer(storage);
             var bus = new MessageBus();
             _proxy = new ServerProxy(connection, new MessageBusServerStateProvider(bus));
             _workflow = new WorkflowStateProvider(_proxy, connection, new MessageBusSetAddressStateProvider(bus), this,
@@ -196,6 +197,17 @@ namespace Tests.Server
             Assert.Equal(OrderDeleteTypeEnum.RefuseClient, cancel.Result.DeleteType);
             Wait(_workflow.RefreshMyCurrentOrders());
             Assert.Empty(_workflow.MyCurrentOrders);
+        }
+
+        [Fact]
+        public void AfterDisconnect_RequestsFailAtOnce_AndTheStartConnectsToTheSameHostAgain()
+        {
+            _connection.Disconnect();
+            Assert.False(Wait(_connection.SendAsync(new ClientRequestBase())));
+            Assert.Equal(ClientResponseError.LostConnection, Wait(_proxy.GetSettings()).Error);
+
+            Wait(_workflow.Run());
+            Assert.False(Wait(_proxy.GetSettings()).HasError);
         }
 
         [Fact]

@@ -222,16 +222,24 @@ namespace MobileApp.Client.Core.Server
             _actions.TryAdd(request.Id,
                 a => { taskCompletionSource.TrySetResult(a.ToResultWithError<TResponse>()); });
 
-            // Cancelling only drops the callback; the task is not completed and the request has
+            // Cancelling drops the callback and completes the task with an error; the request has
             // already been sent.
             cancellation.Register(_ =>
             {
                 Action<ClientResponseBase> action;
                 _actions.TryRemove(request.Id, out action);
+                taskCompletionSource.TrySetResult(new ResultWithError<TResponse>("Canceled"));
             }, null);
 
-            // The send is not awaited, so a send failure does not complete the returned task.
-            _connectionToServer.SendAsync(request);
+            // A request that cannot be sent gets no reply: it completes at once as a lost connection.
+            _connectionToServer.SendAsync(request).ContinueWith(sent =>
+            {
+                if (sent.IsCompletedSuccessfully && sent.Result)
+                    return;
+                Action<ClientResponseBase> action;
+                _actions.TryRemove(request.Id, out action);
+                taskCompletionSource.TrySetResult(new ResultWithError<TResponse>(default(TResponse), ClientResponseError.LostConnection));
+            });
 
             return taskCompletionSource.Task;
         }

@@ -290,10 +290,11 @@ namespace MobileApp.Client.Core.ViewModels
             {
                 resultWithError = await _serverProxy.CancelOrder(Order.Id);
             }
-            // The order is removed locally whether or not the server call succeeded.
-            _workflowStateProvider.RemoveOrder(Order.Id);
+            // The order is removed locally only once the server has cancelled it; on an error it
+            // stays, and so does the screen.
             if (await _messageNotification.ShowIfError(resultWithError))
-                return true;
+                return false;
+            _workflowStateProvider.RemoveOrder(Order.Id);
 
             await _messageNotification.ShowMessage(Localization.OrderWasCanceled);
             return true;

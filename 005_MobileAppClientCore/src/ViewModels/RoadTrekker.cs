@@ -66,7 +66,11 @@ namespace MobileApp.Client.Core.ViewModels
 
 			// A failed or empty response yields an empty list, which leaves Route empty so the
 			// next position update tries again.
-			var points = (await _serverProxy.GetRoutePoints(from, PointTo)).Result?.RoutePoints ?? new List<WorldPoint>();
+			var pointTo = PointTo;
+			var points = (await _serverProxy.GetRoutePoints(from, pointTo)).Result?.RoutePoints ?? new List<WorldPoint>();
+			// A reply for a target that was changed or reset meanwhile is dropped.
+			if (pointTo != PointTo)
+				return;
 			_dis = ThresholdDistance;
 			FixDistanceBetweenPoints(points, ThresholdDistance);
 
@@ -197,6 +201,7 @@ namespace MobileApp.Client.Core.ViewModels
 			// Point 0 always tracks the rider, so the first leg is measured from the current
 			// position.
 			route[0] = from;
+			_distances[0] = _distances[1] + from.DistanceInKm(route[1]);
 			UpdateDistance();
 		}
 

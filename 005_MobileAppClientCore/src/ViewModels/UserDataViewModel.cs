@@ -53,16 +53,14 @@ namespace MobileApp.Client.Core.ViewModels
 
 			using(MakeBusy(Localization.Busy.Saving))
 			{
-				// The local name changes before the server call, so it stays changed even when the
-				// update fails.
-				_userData.Name = Name;
 				var result = await _serverProxy.UpdateUserData(new ClientDataModel
 				{
 					Name = Name
 				});
-				// On error the view stays open.
+				// On error the view stays open and the local name is kept, so Save can be tried again.
 				if(result.HasError)
 					return;
+				_userData.Name = Name;
 				await CloseViewCommand.Execute();
 			}
 		}
