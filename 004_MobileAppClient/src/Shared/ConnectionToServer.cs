@@ -78,7 +78,7 @@ namespace MobileApp.Client.Shared
 
         public Task Connect(string hostAddress)
         {
-            if(hostAddress == _hostAddress)
+            if(hostAddress == _hostAddress && _webSocket != null)
             {
                 return Task.CompletedTask;
             }
@@ -120,7 +120,7 @@ namespace MobileApp.Client.Shared
                 var phoneNumber = await _storage.PhoneNumber.Get();
                 if(!string.IsNullOrEmpty(phoneNumber))
                 {
-                    connectionStr += $"&phonenumber={phoneNumber}";
+                    connectionStr += $"&phonenumber={Uri.EscapeDataString(phoneNumber)}";
                 }
 
                 _webSocket = new WebSocketSharp.WebSocket(connectionStr);

@@ -66,7 +66,7 @@ namespace MobileApp.Client.Shared
 
         public Task Connect(string hostAddress)
         {
-            if(hostAddress == _hostAddress)
+            if(hostAddress == _hostAddress && _webSocketClient != null)
             {
                 return Task.CompletedTask;
             }

@@ -83,6 +83,8 @@ namespace MobileApp.Client.Shared
         private async void Listen()
         {
             var buffer = new byte[BufferSize];
+            // One decoder for the whole stream keeps a character split between two chunks.
+            var decoder = Encoding.UTF8.GetDecoder();
             var stringResult = new StringBuilder();
 
             while(_clientWebSocket.State == WebSocketState.Open)
@@ -105,7 +107,7 @@ namespace MobileApp.Client.Shared
                     break;
                 }
 
-                var message = BytesToString(buffer, result.Count);
+                var message = BytesToString(decoder, buffer, result.Count);
 
                 if(result.EndOfMessage && stringResult.Length == 0)
                 {
@@ -195,9 +197,10 @@ namespace MobileApp.Client.Shared
             Task.Run(() => { _message?.Invoke(this, message); });
         }
 
-        private static string BytesToString(byte[] array, int byteCount)
+        private static string BytesToString(Decoder decoder, byte[] array, int byteCount)
         {
-            return Encoding.UTF8.GetString(array, 0, byteCount);
+            var chars = new char[decoder.GetCharCount(array, 0, byteCount)];
+            return new string(chars, 0, decoder.GetChars(array, 0, byteCount, chars, 0));
         }
 
         private static byte[] StringToBytes(string str)
@@ -209,12 +212,14 @@ namespace MobileApp.Client.Shared
         {
             try
             {
+                // The close frame goes out before the socket is released.
                 _clientWebSocket?.CloseOutputAsync(WebSocketCloseStatus.Empty, string.Empty,
-                    CancellationToken.None);
-                _clientWebSocket?.Dispose();
+                    CancellationToken.None).Wait();
             }
             catch
             { }
+            // Released also when the close cannot be sent, e.g. after a failed connect.
+            _clientWebSocket?.Dispose();
         }
     }
 }

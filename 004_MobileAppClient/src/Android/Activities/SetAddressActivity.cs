@@ -297,7 +297,8 @@ namespace MobileApp.Client.Android.Activities
 
             var icon = itemView.FindViewById<ImageView>(Resource.Id.Icon);
             // The type checks run in order and the last matching one sets the icon; a row matching
-            // none keeps the icon from its recycled view.
+            // none shows no icon rather than the one of its recycled view.
+            icon.SetImageResource(0);
             if (mapObject.PointType.IsObject())
             {
                 icon.SetImageResource(Resource.Drawable.ic_homes_g);
@@ -373,14 +374,15 @@ namespace MobileApp.Client.Android.Activities
             else
             {
                 // With no address yet, the first location fix sets the point once and the
-                // subscription ends after one event; the direct call covers a location that is
-                // already known.
+                // subscription ends after one event, or when the screen is destroyed; the direct
+                // call covers a location that is already known.
                 ObservableExtension.Subscribe(System.Reactive.Linq.Observable.Take(
                     System.Reactive.Linq.Observable
                     .FromEventPattern<GoogleMap.MyLocationChangeEventArgs>(handler => _googleMap.MyLocationChange += handler,
                         handler => _googleMap.MyLocationChange -= handler),
                     1),
-                    a => { ViewModel.SetPointByLocation(a.EventArgs.Location.Latitude, a.EventArgs.Location.Longitude); });
+                    a => { ViewModel.SetPointByLocation(a.EventArgs.Location.Latitude, a.EventArgs.Location.Longitude); })
+                    .DisposeWith(this);
                 
                 GetCurrentLocation();
             }

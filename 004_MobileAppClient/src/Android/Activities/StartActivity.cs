@@ -41,8 +41,13 @@ namespace MobileApp.Client.Android.Activities
             ViewModel.Run();
         }
 
+        private static bool _reportSenderRegistered;
+
         private void RegisterReportSender()
         {
+            // The handlers are process-wide: a launcher created again in the same process adds none.
+            if (_reportSenderRegistered) return;
+            _reportSenderRegistered = true;
             var appVersion = this.VersionNumber();
             var apiVersion = global::Android.OS.Build.VERSION.Sdk;
 

@@ -68,6 +68,8 @@ namespace MobileApp.Client.Android.Activities.Base
                     }
                 })
                 .DisposeWith(this);
+            // A dialog still shown when the activity is destroyed goes with it.
+            this.DisposeWithThis(() => progressDialog?.Dismiss());
         }
     }
 
