@@ -44,7 +44,8 @@ namespace ReactiveUI
                 // Set after Subscribe returns, so an item pushed during Subscribe to an observer
                 // that is already dead cannot dispose the source yet.
                 observer2.Subscription = disposable;
-                return disposable;
+                // Disposing ends the source subscription and releases the observer from its owner.
+                return observer2;
             }
         }
         /// <summary>
@@ -59,18 +60,19 @@ namespace ReactiveUI
             /// </summary>
             static readonly ConditionalWeakTable<object, HashSet<IObserver<T>>> _references = new ConditionalWeakTable<object, HashSet<IObserver<T>>>();
             WeakReference _observer;
+            WeakReference _target;
             public IDisposable Subscription;
             public WeakObserver(object target, IObserver<T> observer)
             {
-                HashSet<IObserver<T>> hashSet;
-                if (!_references.TryGetValue(target, out hashSet))
+                // GetValue adds the owner's set atomically, so owners subscribing at once on several
+                // threads share one set; the set itself is used under its own lock.
+                HashSet<IObserver<T>> hashSet = _references.GetValue(target, _ => new HashSet<IObserver<T>>());
+                lock (hashSet)
                 {
-                    // Add is reached only after a failed TryGetValue. Two threads doing this for
-                    // the same new owner can race, and Add throws on a duplicate key.
-                    _references.Add(target, hashSet = new HashSet<IObserver<T>>());
+                    hashSet.Add(observer);
                 }
-                hashSet.Add(observer);
                 this._observer = new WeakReference(observer);
+                this._target = new WeakReference(target);
                 Subscription = null;
             }
             /// <summary>
@@ -102,13 +104,23 @@ namespace ReactiveUI
             }
 
             /// <summary>
-            /// Can be called more than once; after the first call Subscription is null and later
-            /// calls do nothing.
+            /// Can be called more than once; after the first call Subscription is null and the
+            /// observer is no longer in its owner's set, so later calls do nothing.
             /// </summary>
             public void Dispose()
             {
                 Subscription?.Dispose();
                 Subscription = null;
+                object target = this._target.Target;
+                IObserver<T> observer = GetTarget(false);
+                HashSet<IObserver<T>> hashSet;
+                if (target != null && observer != null && _references.TryGetValue(target, out hashSet))
+                {
+                    lock (hashSet)
+                    {
+                        hashSet.Remove(observer);
+                    }
+                }
             }
         }
     }

@@ -10,8 +10,10 @@ using MobileApp.Client.Model.Server;
 using MobileApp.Client.Model.Server.Base;
 using Model;
 using ReactiveUI;
+using ReactiveUI.StateMessage;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using JsonSerializer;
 using Xunit;
 
@@ -57,6 +59,29 @@ namespace Tests.Core
             {
                 AppCore.SetCultureInfo(null);
             }
+        }
+
+        [Fact]
+        public void DisposedListener_IsReleasedWhileItsOwnerLives()
+        {
+            var message = new MessageBusStateMessage<int>(new MessageBus());
+            var owner = new object();
+            var received = new List<int>();
+            var callback = ListenAndDispose(message, owner, received);
+            message.Send(1);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Empty(received);
+            Assert.False(callback.IsAlive);
+            GC.KeepAlive(owner);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference ListenAndDispose(MessageBusStateMessage<int> message, object owner, List<int> received)
+        {
+            Action<int> callback = a => received.Add(a);
+            message.Listen(owner, callback).Dispose();
+            return new WeakReference(callback);
         }
 
         [Fact]

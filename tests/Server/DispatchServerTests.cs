@@ -38,6 +38,7 @@ namespace Tests.Server
         private readonly string _phone = "+7900555" + Interlocked.Increment(ref _lastPhone).ToString("D4");
         private readonly List<Action> _cleanup = new List<Action>();
         private readonly List<string> _messages = new List<string>();
+        private Storage _storage;
         private ConnectionToServer _connection;
         private ServerProxy _proxy;
         private WorkflowStateProvider _workflow;
@@ -55,7 +56,7 @@ namespace Tests.Server
         private void Start()
         {
             var cache = new SQLiteSimpleCache(new SQLiteConnectionString(_database, storeDateTimeAsTicks: true), Json.Instance);
-            var storage = new Storage(cache);
+            var storage = _storage = new Storage(cache);
             var connection = _connection = new ConnectionToServer(storage);
             var bus = new MessageBus();
             _proxy = new ServerProxy(connection, new MessageBusServerStateProvider(bus));
@@ -208,6 +209,30 @@ namespace Tests.Server
 
             Wait(_workflow.Run());
             Assert.False(Wait(_proxy.GetSettings()).HasError);
+        }
+
+        [Fact]
+        public void WebSocketClientConnection_ReadsLongMessagesWhole_AndConnectsAgainAfterDisconnect()
+        {
+            LogIn();
+            var states = new List<ConnectionState>();
+            var connection = new ConnectionToServer_(_storage);
+            connection.ConnectionStateChanged += (_, state) => states.Add(state);
+            var proxy = new ServerProxy(connection, new MessageBusServerStateProvider(new MessageBus()));
+            _cleanup.Add(connection.Disconnect);
+            Wait(connection.Connect("taxi-server.example:17005"));
+            Until(() => states.LastOrDefault() == ConnectionState.Connected);
+
+            // A long Cyrillic name comes back in several receive chunks, characters split between them.
+            var name = string.Concat(Enumerable.Repeat("Анна-Мария ", 300));
+            Assert.False(Wait(proxy.Login(_phone)).HasError);
+            Assert.False(Wait(proxy.UpdateUserData(new ClientDataModel { Name = name })).HasError);
+            Assert.Equal(name, Wait(proxy.GetUserData()).Result.ClientData.Name);
+
+            connection.Disconnect();
+            states.Clear();
+            Wait(connection.Connect("taxi-server.example:17005"));
+            Assert.Contains(ConnectionState.Connecting, states);
         }
 
         [Fact]
