@@ -64,8 +64,8 @@ namespace ReactiveUI
             public IDisposable Subscription;
             public WeakObserver(object target, IObserver<T> observer)
             {
-                // GetValue adds the owner's set atomically, so owners subscribing at once on several
-                // threads share one set; the set itself is used under its own lock.
+                // GetValue adds the owner's set atomically, so listeners of one owner subscribing at
+                // once on several threads share one set; the set itself is used under its own lock.
                 HashSet<IObserver<T>> hashSet = _references.GetValue(target, _ => new HashSet<IObserver<T>>());
                 lock (hashSet)
                 {
