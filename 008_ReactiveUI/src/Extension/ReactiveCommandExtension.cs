@@ -5,7 +5,7 @@ namespace ReactiveUI.Extension
         /// <summary>
         /// Goes through ICommand so a parameter can be passed. A null command does nothing.
         /// </summary>
-        public static void Execute(this System.Windows.Input.ICommand сommand, object parametr)
-            => ((System.Windows.Input.ICommand)сommand)?.Execute(parametr);
+        public static void Execute(this System.Windows.Input.ICommand command, object parametr)
+            => command?.Execute(parametr);
     }
 }
