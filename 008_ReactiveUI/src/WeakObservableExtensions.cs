@@ -39,13 +39,12 @@ namespace ReactiveUI
                 {
                     return Disposable.Empty;
                 }
-                WeakObserver<T> observer2 = new WeakObserver<T>(target, observer);
-                IDisposable disposable = this._source.Subscribe(observer2);
+                WeakObserver<T> weakObserver = new WeakObserver<T>(target, observer);
                 // Set after Subscribe returns, so an item pushed during Subscribe to an observer
                 // that is already dead cannot dispose the source yet.
-                observer2.Subscription = disposable;
+                weakObserver.Subscription = this._source.Subscribe(weakObserver);
                 // Disposing ends the source subscription and releases the observer from its owner.
-                return observer2;
+                return weakObserver;
             }
         }
         /// <summary>
