@@ -29,18 +29,18 @@ namespace Model
             Latitude = latitude;
         }
 
-        public static bool operator ==(WorldPoint worldPoint, WorldPoint worldPoint1)
+        public static bool operator ==(WorldPoint left, WorldPoint right)
         {
-            if (ReferenceEquals(worldPoint, worldPoint1)) { return true; }
-            if (Object.Equals(worldPoint, null)) { return false; }
-            if (Object.Equals(worldPoint1, null)) { return false; }
+            if (ReferenceEquals(left, right)) { return true; }
+            if (Object.Equals(left, null)) { return false; }
+            if (Object.Equals(right, null)) { return false; }
             // Exact double comparison; unlike Equals, the runtime types may differ.
-            return (worldPoint.Longitude == worldPoint1.Longitude &&
-                worldPoint.Latitude == worldPoint1.Latitude);
+            return (left.Longitude == right.Longitude &&
+                left.Latitude == right.Latitude);
         }
-        public static bool operator !=(WorldPoint worldPoint, WorldPoint worldPoint1)
+        public static bool operator !=(WorldPoint left, WorldPoint right)
         {
-            return !(worldPoint == worldPoint1);
+            return !(left == right);
         }
 
         public override bool Equals(object obj)
@@ -77,16 +77,16 @@ namespace Model
             }
             double radiansPerDegree = 0.017453292519943295; // pi/180
             double halfRadiansPerDegree = 0.008726646259971648; // pi/360
-            // This is the diameter, because the haversine distance is 2R·asin(√a).
-            double radius = 12742;
-            var top = Math.Sin(halfRadiansPerDegree * (latitudeB - latitudeA));
-            var bottom = Math.Sin(halfRadiansPerDegree * (longitudeB - longitudeA));
-            double alpha = top * top + bottom * bottom * Math.Cos(radiansPerDegree * latitudeA) *
+            // The Earth's diameter in km, because the haversine distance is 2R·asin(√a).
+            double diameter = 12742;
+            var sinHalfLatitudeDelta = Math.Sin(halfRadiansPerDegree * (latitudeB - latitudeA));
+            var sinHalfLongitudeDelta = Math.Sin(halfRadiansPerDegree * (longitudeB - longitudeA));
+            double alpha = sinHalfLatitudeDelta * sinHalfLatitudeDelta +
+                sinHalfLongitudeDelta * sinHalfLongitudeDelta * Math.Cos(radiansPerDegree * latitudeA) *
                  Math.Cos(radiansPerDegree * latitudeB);
             // Min clamps rounding above 1, which would make Asin return NaN. Example: (0,0) to
             // (0,90) gives alpha 0.5, asin(0.7071) = 0.7854, and 12742 · 0.7854 ≈ 10007 km.
-            double distance = radius * Math.Asin(Math.Min(1, Math.Sqrt(alpha)));
-            return distance;
+            return diameter * Math.Asin(Math.Min(1, Math.Sqrt(alpha)));
         }
     }
 }
