@@ -84,10 +84,10 @@ namespace MobileApp.Client.Model
         [DataMember(Name = "Points")]
         public List<PointWithAddress> OrderPoints
         {
-            get { return _pointWithAddress; }
-            set { SetValue(ref _pointWithAddress, value); }
+            get { return _orderPoints; }
+            set { SetValue(ref _orderPoints, value); }
         }
-        private List<PointWithAddress> _pointWithAddress;
+        private List<PointWithAddress> _orderPoints;
 
         [DataMember(Name = "C")]
         public decimal Cost
