@@ -2,8 +2,6 @@ using System;
 
 namespace JsonSerializer
 {
-    #region Top-Level Entries
-
     internal class JsonSerializer : IJsonSerializer
     {
         /// <summary>
@@ -96,8 +94,6 @@ namespace JsonSerializer
             }
         }
     }
-
-    #endregion
 
     public static class SerializerExtensions
     {
