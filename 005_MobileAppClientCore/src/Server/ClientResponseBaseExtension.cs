@@ -2,7 +2,7 @@ using MobileApp.Client.Model.Server.Base;
 
 namespace MobileApp.Client.Core.Server
 {
-    public static class Ex
+    public static class ClientResponseBaseExtension
     {
         /// <summary>
         /// Turns a parsed reply into a result; a reply that is not of type T gives default(T) but
