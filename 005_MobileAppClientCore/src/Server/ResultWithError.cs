@@ -29,12 +29,12 @@ namespace MobileApp.Client.Core.Server
 
     public class ResultWithError<T> : ResultWithError
     {
-        private readonly T kk;
+        private readonly T _result;
 
         public ResultWithError(T result, string errorDiscription)
             : base(errorDiscription)
         {
-            kk = result;
+            _result = result;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace MobileApp.Client.Core.Server
         public ResultWithError(T result, ClientResponseError error)
             : base(error.GetErrorDescription())
         {
-            kk = result;
+            _result = result;
             Error = error;
         }
 
@@ -54,12 +54,12 @@ namespace MobileApp.Client.Core.Server
         public ResultWithError(string errorDiscription)
             : base(errorDiscription)
         {
-            kk = default(T);
+            _result = default(T);
         }
 
         public T Result
         {
-            get { return kk; }
+            get { return _result; }
         }
 
         public ClientResponseError? Error { get; }
