@@ -56,15 +56,15 @@ namespace MobileApp.Client.Core.Server
         /// </summary>
         protected void HandleResponse(string message)
         {
-            ClientResponseBase method = Deserialize<ClientResponseBase>(message);
-            if (method == null)
+            ClientResponseBase envelope = Deserialize<ClientResponseBase>(message);
+            if (envelope == null)
                 return;
 
             Action<ClientResponseBase> action;
             // Removing before dispatch means a repeated reply with the same id finds no callback.
-            _actions.TryRemove(method.Id, out action);
+            _actions.TryRemove(envelope.Id, out action);
 
-            switch (method.Operation)
+            switch (envelope.Operation)
             {
                 case ClientOperation.LoginWithSmsCode:
                     handle<ClientLoginWithSmsCodeResponse>(message, action);
@@ -175,16 +175,16 @@ namespace MobileApp.Client.Core.Server
             // reach the caller when the payload cannot be parsed.
             ClientResponseBase<T> response = Json.Deserialize<ClientResponseBase<T>>(message, () =>
             {
-                ClientResponseBase m = Json.Deserialize<ClientResponseBase>(message);
-                if (m == null)
+                ClientResponseBase envelope = Json.Deserialize<ClientResponseBase>(message);
+                if (envelope == null)
                     return null;
 
-                var response1 = new ClientResponseBase<T>();
-                response1.Id = m.Id;
-                response1.Operation = m.Operation;
-                response1.Error = m.Error;
+                var responseWithoutData = new ClientResponseBase<T>();
+                responseWithoutData.Id = envelope.Id;
+                responseWithoutData.Operation = envelope.Operation;
+                responseWithoutData.Error = envelope.Error;
 
-                return response1;
+                return responseWithoutData;
             });
 
             // An unparseable message reaches nobody, and a waiting task for it stays incomplete.
