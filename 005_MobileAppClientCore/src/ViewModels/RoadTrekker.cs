@@ -44,7 +44,7 @@ namespace MobileApp.Client.Core.ViewModels
 		/// Allowed distance from the nearest route point before reloading; grows to the current
 		/// first leg plus the threshold after trimming.
 		/// </summary>
-		private double _dis = ThresholdDistance;
+		private double _allowedDistance = ThresholdDistance;
 
 		public RoadTrekker(IServerProxy serverProxy)
 		{
@@ -71,7 +71,7 @@ namespace MobileApp.Client.Core.ViewModels
 			// A reply for a target that was changed or reset meanwhile is dropped.
 			if (pointTo != PointTo)
 				return;
-			_dis = ThresholdDistance;
+			_allowedDistance = ThresholdDistance;
 			FixDistanceBetweenPoints(points, ThresholdDistance);
 
 			using(Route.SuppressChangeNotifications())
@@ -165,7 +165,7 @@ namespace MobileApp.Client.Core.ViewModels
 			if(distance < 1e-4 || idx == -1)
 				return;
 
-			if(distance > _dis)
+			if(distance > _allowedDistance)
 			{
 				LoadRoute(from);
 				return;
@@ -180,9 +180,9 @@ namespace MobileApp.Client.Core.ViewModels
 					route.RemoveAt(1);
 					_distances.RemoveAt(1);
 				}
-				var tmp = from.DistanceInKm(route[1]);
-				_distances[0] = _distances[1] + tmp;
-				_dis = tmp + ThresholdDistance;
+				var firstLegDistance = from.DistanceInKm(route[1]);
+				_distances[0] = _distances[1] + firstLegDistance;
+				_allowedDistance = firstLegDistance + ThresholdDistance;
 			}
 
 			if(route.Count > 3)
@@ -193,9 +193,9 @@ namespace MobileApp.Client.Core.ViewModels
 				{
 					route.RemoveAt(1);
 					_distances.RemoveAt(1);
-					var tmp = from.DistanceInKm(route[1]);
-					_distances[0] = _distances[1] + tmp;
-					_dis = tmp + ThresholdDistance;
+					var firstLegDistance = from.DistanceInKm(route[1]);
+					_distances[0] = _distances[1] + firstLegDistance;
+					_allowedDistance = firstLegDistance + ThresholdDistance;
 				}
 			}
 			// Point 0 always tracks the rider, so the first leg is measured from the current
