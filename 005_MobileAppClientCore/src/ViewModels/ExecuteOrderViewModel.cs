@@ -117,15 +117,15 @@ namespace MobileApp.Client.Core.ViewModels
         /// Only while in way; index 0 is skipped as the pickup point, so stops are numbered from 1,
         /// e.g. points A,B,C give "1. B", "2. C".
         /// </summary>
-        private void OrderPointsChanged(List<PointWithAddress> orderOrderPoints)
+        private void OrderPointsChanged(List<PointWithAddress> orderPoints)
         {
             if (Order.StatusId != OrderStatusEnum.DrivenCustomer) return;
             using (AddressPoints.SuppressChangeNotifications())
             {
                 AddressPoints.Clear();
-                for (var index = 1; index < orderOrderPoints.Count; index++)
+                for (var index = 1; index < orderPoints.Count; index++)
                 {
-                    var orderPoint = orderOrderPoints[index];
+                    var orderPoint = orderPoints[index];
                     AddressPoints.Add(new PointWithAddress
                     {
                         Longitude = orderPoint.Longitude,
