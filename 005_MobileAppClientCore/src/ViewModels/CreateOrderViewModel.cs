@@ -124,7 +124,7 @@ namespace MobileApp.Client.Core.ViewModels
             Observable
                 .Merge(
                     canCreateOrderObservable,
-                    this.WhenAnyValue(@_ => @_.SelectedTaxiType).Select(a => SelectedTaxiType != null),
+                    this.WhenAnyValue(_ => _.SelectedTaxiType).Select(a => SelectedTaxiType != null),
                     OrderOptions.ItemChanged.Where(a => a.PropertyName == "IsSelected").Select(a => true)
                 )
                 .Subscribe(a=> UpdateOrderCost());
@@ -219,8 +219,7 @@ namespace MobileApp.Client.Core.ViewModels
                 if (HasError(result))
                     return;
 
-                var response = result.Result;
-                _workflowState.ExecuteOrder(response.Order);
+                _workflowState.ExecuteOrder(result.Result.Order);
             }
         }
 

@@ -194,8 +194,7 @@ namespace MobileApp.Client.Core.ViewModels
 			var res = await Request(a => a.GetMapObject(mapObj.Id, mapObj.PointType));
 			if(res.HasError)
 				return;
-			var response = res.Result;
-			SetMapObject(response);
+			SetMapObject(res.Result);
 		}
 
 		/// <summary>
