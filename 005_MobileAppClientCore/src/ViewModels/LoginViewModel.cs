@@ -59,7 +59,7 @@ namespace MobileApp.Client.Core.ViewModels
                 }).DisposeWith(this);
 
                 // Enabled only while the phone number passes the digit check.
-                LoginCommand = ReactiveCommand.Create(Login, this.WhenAnyValue(_ => _.IsPhoneNumberValid).Select(a => a));
+                LoginCommand = ReactiveCommand.Create(Login, this.WhenAnyValue(_ => _.IsPhoneNumberValid));
                 LoginWithSmsCodeCommand = ReactiveCommand.Create(LoginWithSmsCode, this.WhenAnyValue(_ => _.SmsCode, (smsCode) => !string.IsNullOrEmpty(smsCode)));
             }
 
