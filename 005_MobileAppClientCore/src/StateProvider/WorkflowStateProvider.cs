@@ -201,11 +201,11 @@ namespace MobileApp.Client.Core.StateProvider
         /// </summary>
         private bool UpdateOrder(int orderId, Action<ClientOrderModel> updateAction)
         {
-            var result = GetOrderById(orderId);
-            if (result == null)
+            var order = GetOrderById(orderId);
+            if (order == null)
                 return false;
 
-            updateAction?.Invoke(result);
+            updateAction?.Invoke(order);
 
             return true;
         }
