@@ -8,7 +8,7 @@ namespace MobileApp.Client.Shared
 {
     public class WebSocketClient: IDisposable
     {
-        private Action<WebSocketClient, string> _message;
+        private Action<WebSocketClient, string> _messageReceived;
         private Action<WebSocketClient, WebSocketState> _stateChanged;
 
         private WebSocketState _state;
@@ -18,9 +18,9 @@ namespace MobileApp.Client.Shared
             get => _state;
             set
             {
-                var current = _state;
+                var previous = _state;
                 _state = value;
-                if(current != _state)
+                if(previous != _state)
                 {
                     OnStateChanged(_state);
                 }
@@ -179,7 +179,7 @@ namespace MobileApp.Client.Shared
 
         public void OnMessage(Action<WebSocketClient, string> action)
         {
-            _message = action;
+            _messageReceived = action;
         }
 
         private void OnStateChanged(WebSocketState state)
@@ -194,7 +194,7 @@ namespace MobileApp.Client.Shared
                 return;
             }
 
-            Task.Run(() => { _message?.Invoke(this, message); });
+            Task.Run(() => { _messageReceived?.Invoke(this, message); });
         }
 
         private static string BytesToString(Decoder decoder, byte[] array, int byteCount)
