@@ -87,16 +87,16 @@ namespace MobileApp.Client.Shared
 
             var taskCompletionSource = new TaskCompletionSource<bool>();
 
-            void ConnectionStateChanged(IConnectionState server, ConnectionState state)
+            void OnConnected(IConnectionState server, ConnectionState state)
             {
                 if(state == ConnectionState.Connected)
                 {
-                    this.ConnectionStateChanged -= ConnectionStateChanged;
+                    this.ConnectionStateChanged -= OnConnected;
                     taskCompletionSource.TrySetResult(true);
                 }
             }
 
-            this.ConnectionStateChanged += ConnectionStateChanged;
+            this.ConnectionStateChanged += OnConnected;
 
             ConnectInternal();
 
