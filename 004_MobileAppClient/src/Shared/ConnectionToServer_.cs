@@ -87,8 +87,8 @@ namespace MobileApp.Client.Shared
             {
                 ChangeConnectionState(ConnectionState.Connecting);
 
-                var address = (_hostAddress, await getDeviceGuid());
-                _webSocketClient = new WebSocketClient($"ws://{address.Item1}/ClientApp.ashx?deviceuid={address.Item2}");
+                var hostAndDevice = (Host: _hostAddress, DeviceGuid: await getDeviceGuid());
+                _webSocketClient = new WebSocketClient($"ws://{hostAndDevice.Host}/ClientApp.ashx?deviceuid={hostAndDevice.DeviceGuid}");
                 _webSocketClient.OnMessage((_, s) => OnMessage(s));
                 _webSocketClient.OnStateChanged((_, s) => OnStateChanged(s));
 
