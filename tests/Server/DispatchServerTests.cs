@@ -216,7 +216,7 @@ namespace Tests.Server
         {
             LogIn();
             var states = new List<ConnectionState>();
-            var connection = new ConnectionToServer_(_storage);
+            var connection = new WebSocketClientConnectionToServer(_storage);
             connection.ConnectionStateChanged += (_, state) => states.Add(state);
             var proxy = new ServerProxy(connection, new MessageBusServerStateProvider(new MessageBus()));
             _cleanup.Add(connection.Disconnect);

@@ -8,7 +8,7 @@ using System.Timers;
 namespace MobileApp.Client.Shared
 {
     using Timer = System.Timers.Timer;
-    public class ConnectionToServer_: IConnectionToServer
+    public class WebSocketClientConnectionToServer: IConnectionToServer
     {
         private WebSocketClient _webSocketClient;
         private ConnectionState _connectionState;
@@ -19,7 +19,7 @@ namespace MobileApp.Client.Shared
         private readonly IStorage _storage;
         private readonly Timer _tryReconnectTimer;
 
-        public ConnectionToServer_(IStorage storage)
+        public WebSocketClientConnectionToServer(IStorage storage)
         {
             _storage = storage;
 
