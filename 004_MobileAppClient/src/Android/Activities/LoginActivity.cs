@@ -38,8 +38,8 @@ namespace MobileApp.Client.Android.Activities
 
             // The two arrays are parallel: the same index gives a language's display title and its
             // short code.
-            var localFullName = Resources.GetStringArray(Resource.Array.languages_title);
-            var localShortName = Resources.GetStringArray(Resource.Array.languages_name).ToList();
+            var languageTitles = Resources.GetStringArray(Resource.Array.languages_title);
+            var languageShortNames = Resources.GetStringArray(Resource.Array.languages_name).ToList();
 
             var buttonChangeLanguage = FindViewById<Button>(Resource.Id.buttonChangeLanguage);
             buttonChangeLanguage.Text = lang.ToUpper();
@@ -47,8 +47,8 @@ namespace MobileApp.Client.Android.Activities
             {
                 // If the current code is not in the list, IndexOf(null) gives -1 and the selector
                 // opens with nothing preselected.
-                var indexCurrentLanguage = localShortName.IndexOf(localShortName.FirstOrDefault(a => a == lang));
-                var index = await this.ShowSingleChoiceSelector(localFullName, indexCurrentLanguage, Resource.Color.app_color_widgets_accent);
+                var indexCurrentLanguage = languageShortNames.IndexOf(languageShortNames.FirstOrDefault(a => a == lang));
+                var index = await this.ShowSingleChoiceSelector(languageTitles, indexCurrentLanguage, Resource.Color.app_color_widgets_accent);
                 // A negative index means the selector was dismissed; picking the current language
                 // changes nothing and skips the restart.
                 if (index < 0 || index == indexCurrentLanguage)
@@ -56,7 +56,7 @@ namespace MobileApp.Client.Android.Activities
                     return;
                 }
 
-                lang = localShortName[index];
+                lang = languageShortNames[index];
                 buttonChangeLanguage.Text = lang.ToUpper();
 
                 await ViewModel.SetLanguage(lang);
@@ -93,17 +93,17 @@ namespace MobileApp.Client.Android.Activities
                     return;
                 }
 
-                var local = new Java.Util.Locale(appLanguageShortName);
-                Java.Util.Locale.Default = local;
+                var locale = new Java.Util.Locale(appLanguageShortName);
+                Java.Util.Locale.Default = locale;
 
                 // Both the application and activity resources are updated, so strings loaded
                 // through either context use the new locale.
-                SetResourcesLocale(Application.Context.Resources, local);
-                SetResourcesLocale(Resources, local);
+                SetResourcesLocale(Application.Context.Resources, locale);
+                SetResourcesLocale(Resources, locale);
 
                 // The .NET culture follows the Java locale, so core formatting and Localization
                 // match the Android resources.
-                var cultureInfo = new CultureInfo(local.Language);
+                var cultureInfo = new CultureInfo(locale.Language);
                 CultureInfo.DefaultThreadCurrentCulture = cultureInfo;
                 CultureInfo.DefaultThreadCurrentUICulture = cultureInfo;
 
