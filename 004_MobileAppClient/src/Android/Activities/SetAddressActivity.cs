@@ -18,7 +18,6 @@ using MobileApp.Client.Model;
 using MobileApp.Model;
 using Model;
 using ReactiveUI;
-using ObservableExtension = System.ObservableExtensions;
 
 namespace MobileApp.Client.Android.Activities
 {
@@ -182,12 +181,12 @@ namespace MobileApp.Client.Android.Activities
 
         private void HideKeyBoard()
         {
-            var activity = CurrentFocus;
-            if (activity == null)
+            var focusedView = CurrentFocus;
+            if (focusedView == null)
                 return;
 
             var imm = GetSystemService(InputMethodService) as InputMethodManager;
-            imm?.HideSoftInputFromWindow(activity.WindowToken, HideSoftInputFlags.None);
+            imm?.HideSoftInputFromWindow(focusedView.WindowToken, HideSoftInputFlags.None);
         }
 
         /// <summary>
@@ -376,12 +375,11 @@ namespace MobileApp.Client.Android.Activities
                 // With no address yet, the first location fix sets the point once and the
                 // subscription ends after one event, or when the screen is destroyed; the direct
                 // call covers a location that is already known.
-                ObservableExtension.Subscribe(System.Reactive.Linq.Observable.Take(
-                    System.Reactive.Linq.Observable
+                Observable
                     .FromEventPattern<GoogleMap.MyLocationChangeEventArgs>(handler => _googleMap.MyLocationChange += handler,
-                        handler => _googleMap.MyLocationChange -= handler),
-                    1),
-                    a => { ViewModel.SetPointByLocation(a.EventArgs.Location.Latitude, a.EventArgs.Location.Longitude); })
+                        handler => _googleMap.MyLocationChange -= handler)
+                    .Take(1)
+                    .Subscribe(a => { ViewModel.SetPointByLocation(a.EventArgs.Location.Latitude, a.EventArgs.Location.Longitude); })
                     .DisposeWith(this);
                 
                 GetCurrentLocation();
