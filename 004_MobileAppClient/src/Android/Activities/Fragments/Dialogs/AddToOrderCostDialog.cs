@@ -15,7 +15,7 @@ namespace MobileApp.Client.Android.Activities.Fragments.Dialogs
     {
         decimal _addedcost;
         readonly decimal _maxValue;
-        readonly TaskCompletionSource<decimal> _notesCompletionSource = new TaskCompletionSource<decimal>();
+        readonly TaskCompletionSource<decimal> _costCompletionSource = new TaskCompletionSource<decimal>();
 
         AddToOrderCostDialog(Activity activity, decimal addedcost, decimal maxValue) : base(activity)
         {
@@ -40,7 +40,7 @@ namespace MobileApp.Client.Android.Activities.Fragments.Dialogs
             seekBar.Max = 2 * (int)_maxValue;
             // Maps the current sum onto the slider: 5.5 of 11 gives progress 11 of 22. A sum above
             // the maximum would exceed Max, hence the clamp.
-            var progress = (int)((decimal)seekBar.Max*(_addedcost / _maxValue));
+            var progress = (int)(seekBar.Max*(_addedcost / _maxValue));
             seekBar.Progress = Math.Min(seekBar.Max, progress);
 
             seekBar.ProgressChanged += (sender, args) =>
@@ -68,20 +68,20 @@ namespace MobileApp.Client.Android.Activities.Fragments.Dialogs
         {
             base.OnDismiss(dialog);
             // Completes the task on any dismiss, with the committed or original sum.
-            _notesCompletionSource.TrySetResult(_addedcost);
+            _costCompletionSource.TrySetResult(_addedcost);
         }
 
         private Task<decimal> GetCost()
         {
             Show();
 
-            return _notesCompletionSource.Task;
+            return _costCompletionSource.Task;
         }
 
         public static Task<decimal> GetAddCost(Activity activity, decimal addedcost, decimal? maxValue)
         {
-            var notesDialog = new AddToOrderCostDialog(activity, addedcost, maxValue ?? 0);
-            return notesDialog.GetCost();
+            var costDialog = new AddToOrderCostDialog(activity, addedcost, maxValue ?? 0);
+            return costDialog.GetCost();
         }
     }
 }
