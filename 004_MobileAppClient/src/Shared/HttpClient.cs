@@ -20,9 +20,7 @@ namespace MobileApp.Client.Shared
                 return string.Empty;
             }
 
-            var jsonResponse = await response.Content.ReadAsStringAsync();
-
-            return jsonResponse;
+            return await response.Content.ReadAsStringAsync();
         }
 
         public static IHttpClient Instance { get; } = new HttpClient();
