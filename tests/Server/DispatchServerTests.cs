@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -215,9 +216,10 @@ namespace Tests.Server
         public void WebSocketClientConnection_ReadsLongMessagesWhole_AndConnectsAgainAfterDisconnect()
         {
             LogIn();
-            var states = new List<ConnectionState>();
+            // The socket reports its states from its own threads while the test reads them.
+            var states = new ConcurrentQueue<ConnectionState>();
             var connection = new WebSocketClientConnectionToServer(_storage);
-            connection.ConnectionStateChanged += (_, state) => states.Add(state);
+            connection.ConnectionStateChanged += (_, state) => states.Enqueue(state);
             var proxy = new ServerProxy(connection, new MessageBusServerStateProvider(new MessageBus()));
             _cleanup.Add(connection.Disconnect);
             Wait(connection.Connect("taxi-server.example:17005"));
